@@ -1,0 +1,43 @@
+using UnityEngine;
+
+/// <summary>
+/// Sits on a child of a falling prize. The second ground hit removes the parent's physics so it
+/// stops, and a second itemName hit removes the shadow.
+/// </summary>
+public class damageNumBound : MonoBehaviour {
+	
+	private GameObject parent;
+	private Rigidbody2D r;
+	private BoxCollider2D b;
+	private GameObject shadow;
+	
+	private int cnt;
+	
+	// Use this for initialization
+	void Start () {
+		parent = transform.parent.gameObject;
+		r = parent.GetComponent<Rigidbody2D>();
+		b = parent.GetComponent<BoxCollider2D>();
+	}
+	
+	
+	void OnTriggerEnter2D(Collider2D other) {
+		//当たったオブジェクトのタグが"damageNumGround"であれば実行
+		if(other.CompareTag("damageNumGround")) {
+			// cnt is shared by both tags, so hits on either tag count toward 2.
+			cnt++;
+			if(cnt == 2){
+			Destroy(r);
+			Destroy(b);
+			}
+		}else if(other.CompareTag("itemName")) {
+			cnt++;
+			if(cnt == 2){
+				Destroy(shadow);
+			}
+		}
+	}
+	public void setShadow(GameObject s){
+		shadow = s;
+	}
+}
