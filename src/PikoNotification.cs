@@ -1,6 +1,5 @@
 using UnityEngine;
 using Parse;
-using PDollarGestureRecognizer;
 using System;
 
 public class PikoNotification : MonoBehaviour

@@ -38,7 +38,7 @@ public class openBord : MonoBehaviour {
 	public GameObject gemNumberObject2;
 	private tk2dTextMesh gemMesh;
 	public GameObject Tutorial;
-	public Tutorial tutorial;
+	public TutorialController tutorial;
 	public GameObject SkillTutorial;
 	private SkillTutorial skillTutorial;
 	private game gameData;
@@ -79,7 +79,7 @@ public class openBord : MonoBehaviour {
 		}
 
 		if(this.Tutorial != null){
-			tutorial = this.Tutorial.GetComponent<Tutorial>();
+			tutorial = this.Tutorial.GetComponent<TutorialController>();
 		}
 
 		if(this.SkillTutorial != null){

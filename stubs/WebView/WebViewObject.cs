@@ -1,0 +1,20 @@
+// Stand-in for the WebView plug-in (WebViewObject): keeps the page address, margins and visibility for the host to show.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class WebViewObject : MonoBehaviour
+{
+	// Every address loaded by any web view, oldest first.
+	public static readonly List<string> Loaded = new List<string>();
+	public string Url;
+	public bool Visible;
+	public int[] Margins = new int[4];
+	Action<string> callback;
+
+	public void Init(Action<string> cb) { callback = cb; }
+	public void LoadURL(string url) { Url = url; Loaded.Add(url); }
+	public void SetVisibility(bool v) { Visible = v; }
+	public void SetMargins(int left, int top, int right, int bottom) { Margins = new[] { left, top, right, bottom }; }
+	public void EvaluateJS(string js) { }
+}

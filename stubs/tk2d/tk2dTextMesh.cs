@@ -1,0 +1,9 @@
+// Stand-in for the 2D Toolkit plug-in (tk2d): a text mesh that only keeps its text and color.
+using UnityEngine;
+
+public class tk2dTextMesh : MonoBehaviour
+{
+	public string text = "";
+	public Color color = Color.white;
+	public void Commit() { }
+}
