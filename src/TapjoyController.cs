@@ -20,6 +20,8 @@ public class TapjoyController : MonoBehaviour {
 	}
 
 	void viewClosed (TapjoyViewType viewType) {
-		gameObj.GetComponent<game> ().pauseAllData (false);
+		if (viewType == TapjoyViewType.FULL_SCREEN_AD) {
+			gameObj.GetComponent<game> ().pauseAllData (false);
+		}
 	}
 }

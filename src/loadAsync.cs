@@ -191,7 +191,7 @@ public class loadAsync : MonoBehaviour {
 				if (btn.tag == "toGame") {
 					Application.LoadLevel("game");
 				}else if(btn.tag == "toList"){
-					Application.LoadLevel("list");
+					Application.LoadLevel("enemyList");
 				}else if(btn.tag == "toCharacters"){
 					Application.LoadLevel("characters");
 				}

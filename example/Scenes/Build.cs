@@ -40,13 +40,14 @@ public static partial class Scenes
 		return box;
 	}
 
-	// A button: a box collider and the pressed/released animator states that LongButtonAnim plays.
+	// A button: a box collider and the pressed/released animator states that LongButtonAnim plays;
+	// the release stays once ended, and buttons animate in unscaled time, so they work on paused boards too.
 	static GameObject Button(string name, GameObject parent = null, float x = 0, float y = 0, string tag = null)
 	{
 		GameObject go = Obj(name, parent, x, y, tag ?? name);
 		Box(go);
 		Sprite(go, name);
-		Anim(go, "idle", "push/0.1", "release/0.2/idle");
+		Anim(go, "idle", "push/0.1", "release/0.2").updateMode = AnimatorUpdateMode.UnscaledTime;
 		go.AddComponent<LongButtonAnim>();
 		return go;
 	}

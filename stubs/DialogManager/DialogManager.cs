@@ -17,7 +17,7 @@ public class DialogManager
 	public static DialogManager Instance { get { if (instance == null) instance = new DialogManager(); return instance; } }
 
 	// The dialog on screen (null when none) and every dialog shown, oldest first.
-	public static Dialog Open { get; private set; }
+	public static Dialog Open { get; internal set; }
 	public static readonly List<Dialog> Shown = new List<Dialog>();
 	public static string[] Labels = { "Yes", "No", "Close" };
 

@@ -45,9 +45,3 @@ namespace Prime31
 		public static void logObject(object obj) { Debug.Log(obj == null ? "null" : obj.ToString()); }
 	}
 }
-
-namespace P31RestKit
-{
-	// Placeholder so `using P31RestKit;` resolves; the scripts use nothing from it.
-	public class P31RestKitInfo { }
-}

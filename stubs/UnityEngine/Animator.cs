@@ -17,6 +17,8 @@ namespace UnityEngine
 		}
 	}
 
+	public enum AnimatorUpdateMode { Normal, AnimatePhysics, UnscaledTime }
+
 	public class Animator : Behaviour
 	{
 		// One state as a controller asset would hold it: when it ends, its events are sent and next starts.
@@ -30,6 +32,7 @@ namespace UnityEngine
 
 		public List<State> states = new List<State>();
 		public float speed = 1f;
+		public AnimatorUpdateMode updateMode;
 		public string currentState;
 
 		[System.NonSerialized] float elapsed;
@@ -126,7 +129,7 @@ namespace UnityEngine
 				if (currentState == null && states.Count > 0) Enter(states[0].name, 0f);
 			}
 			if (currentState == null) return;
-			elapsed += Time.deltaTime * speed;
+			elapsed += (updateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledDeltaTime : Time.deltaTime) * speed;
 			for (int guard = 0; guard < 100; guard++)
 			{
 				State s = Find(currentState);

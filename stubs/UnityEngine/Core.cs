@@ -499,6 +499,13 @@ namespace UnityEngine
 			pendingLevel = null; mouseTarget = null; building = 0;
 			scheduler.queue.Clear(); Errors.Clear();
 			Physics2D.EngineReset(); AudioSource.Played.Clear();
+			// the plug-in stand-ins' records and the answers a test set
+			DialogManager.Open = null; DialogManager.Shown.Clear(); WebViewObject.Loaded.Clear();
+			Prime31.GoogleIAB.testBillingSupported = true; Prime31.GoogleIAB.testPurchasePays = false;
+			Prime31.GoogleIAB.Calls.Clear(); Prime31.FacebookAndroid.Calls.Clear(); EtceteraAndroid.Calls.Clear(); EtceteraAndroid.Scheduled.Clear();
+			TapjoyPlugin.Calls.Clear(); NendAdInterstitial.Calls.Clear(); NendAdBanner.Calls.Clear(); Kayac.Lobi.SDK.LobiRecBridge.Calls.Clear();
+			GooglePlayGames.PlayGamesPlatform.Calls.Clear(); Social.Calls.Clear(); AndroidJavaObject.Calls.Clear(); WWW.Requested.Clear();
+			TouchScreenKeyboard.Current = null; GUI.PendingClick = null;
 			PlayerPrefs.Forget();
 		}
 
