@@ -31,7 +31,7 @@ public static class Host
 		switch (w[0])
 		{
 			case "frames": Frames(int.Parse(arg)); break;
-			case "tap": if (Press(arg, true)) Press(arg, false); break;
+			case "tap": if (Press(arg, true)) Mouse(Input.mousePosition, false); break; // the finger lifts where it pressed
 			case "press": Press(arg, true); break;
 			case "release": Press(arg, false); break;
 			case "tapat":
@@ -69,7 +69,12 @@ public static class Host
 		return !Application.quitRequested;
 	}
 
-	public static void Quit() { Engine.SendToAll("OnApplicationQuit", null); }
+	// As the engine does on quit: OnApplicationQuit, then the prefs are written.
+	public static void Quit()
+	{
+		Engine.SendToAll("OnApplicationQuit", null);
+		PlayerPrefs.Save();
+	}
 
 	// The active object of that name, the first in creation order.
 	public static GameObject Find(string name) { return Engine.Objects.FirstOrDefault(g => g.name == name); }

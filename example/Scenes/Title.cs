@@ -15,10 +15,11 @@ public static partial class Scenes
 		Box(modal, 6, 10);
 		Set(Add<closeModal>(go), "alert", alert, "title", go);
 		GameObject rewards = Off(Obj("Rewards"));
-		Set(Add<Rewards>(rewards), "rewardTitle", TitleArt("rewardTitle", rewards), "presentTitle", Off(TitleArt("presentTitle", rewards)));
+		GameObject present = Off(TitleArt("presentTitle", rewards));
+		Set(Add<Rewards>(rewards), "rewardTitle", TitleArt("rewardTitle", rewards), "presentTitle", present);
 		Text(Obj("rewardMessage", rewards));
 		TitleKey("close", rewards, 2, 3);
-		TitleKey("yoyakuPresent", rewards, 0, -3);
+		TitleKey("yoyakuPresent", present, 0, -3);
 		GameObject credit = Off(Obj("credit_board"));
 		TitleKey("closeCredit", credit, 2, 3);
 		TitleKey("web_btn_syrorix", credit, -1, 0);

@@ -32,13 +32,14 @@ public class DialogManager
 		Shown.Add(Open);
 	}
 
-	// Closes the open dialog and gives the answer to its callback. False when no dialog is open.
+	// Closes the open dialog; its callback gets the answer on the frame loop before the next frame, as the plug-in's message
+	// comes on the main thread. False when no dialog is open.
 	public static bool Answer(bool yes)
 	{
 		Dialog d = Open;
 		if (d == null) return false;
 		Open = null;
-		if (d.Callback != null) d.Callback(yes);
+		if (d.Callback != null) UnityEngine.Engine.Post(() => { try { d.Callback(yes); } catch (Exception e) { UnityEngine.Engine.Report(e); } });
 		return true;
 	}
 }

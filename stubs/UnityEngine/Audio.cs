@@ -21,7 +21,13 @@ namespace UnityEngine
 		// Clip names of every Play/PlayOneShot, in order, for the host's show.
 		public static List<string> Played = new List<string>();
 
-		public AudioClip clip;
+		AudioClip clipField;
+		// As in the engine, giving a playing source another clip stops it.
+		public AudioClip clip
+		{
+			get { return clipField; }
+			set { if (value != clipField) { playing = false; paused = false; position = 0f; } clipField = value; }
+		}
 		public float volume = 1f;
 		public bool loop;
 		public bool mute;

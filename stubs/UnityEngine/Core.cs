@@ -504,7 +504,7 @@ namespace UnityEngine
 			Prime31.GoogleIAB.testBillingSupported = true; Prime31.GoogleIAB.testPurchasePays = false;
 			Prime31.GoogleIAB.Calls.Clear(); Prime31.FacebookAndroid.Calls.Clear(); EtceteraAndroid.Calls.Clear(); EtceteraAndroid.Scheduled.Clear();
 			TapjoyPlugin.Calls.Clear(); NendAdInterstitial.Calls.Clear(); NendAdBanner.Calls.Clear(); Kayac.Lobi.SDK.LobiRecBridge.Calls.Clear();
-			GooglePlayGames.PlayGamesPlatform.Calls.Clear(); Social.Calls.Clear(); AndroidJavaObject.Calls.Clear(); WWW.Requested.Clear();
+			GooglePlayGames.PlayGamesPlatform.Calls.Clear(); Social.Calls.Clear(); Social.Active = new SocialPlatforms.Local(); AndroidJavaObject.Calls.Clear(); WWW.Requested.Clear();
 			TouchScreenKeyboard.Current = null; GUI.PendingClick = null;
 			PlayerPrefs.Forget();
 		}
@@ -538,7 +538,7 @@ namespace UnityEngine
 		static void Each(string message)
 		{
 			foreach (MonoBehaviour m in All<MonoBehaviour>())
-				if (m.enabled && !m.destroyed && m.gameObject.activeInHierarchy) Call(m, message, null);
+				if (m.enabled && m.started && !m.destroyed && m.gameObject.activeInHierarchy) Call(m, message, null);
 		}
 
 		static void Frame()
