@@ -112,6 +112,7 @@ public class StoryTests
 		Assert.Equal("enemyList", Application.loadedLevelName);
 		Assert.Equal(2, PlayerPrefs.GetInt("shownOpening"));
 		Assert.Equal(new[] { "Show" }, NendAdInterstitial.Calls);
+		Assert.Equal("mainThema", AudioSource.Played.Last());
 		Assert.Empty(Engine.Errors);
 	}
 
