@@ -17,7 +17,7 @@ public class SkillTips : MonoBehaviour {
 	}
 	
 	void Update () {
-		if (!flg && g != null && g.totalDamage > 300) {
+		if (!flg && g.totalDamage > 300) {
 			flg = true;
 			g.pauseAllData(true);
 			panels.SetActive(true);

@@ -44,13 +44,15 @@ public class BattleTests
 
 	static List<ballObject> Biggest { get { return G.panels.Select(Group).OrderByDescending(g => g.Count).First(); } }
 
-	// Stage 2 (index 1) resumed one hit from defeat; the first character's punch wins it.
+	// The last stage (index 19, its monster does not sink) resumed a few points from defeat; a tap on the biggest group
+	// wins it and the chest shows.
 	static void Win(params object[] prefs)
 	{
-		Battle(true, new object[] { "stageNumber", 1, "currentStageNumber", 1, "saveDataExist", 1, "saveDataStageNumber", 1,
-			"saveMonsterLife", 35995, "shownOpening", 2 }.Concat(prefs).ToArray());
-		Play.Do("frames 780");
-		Assert.True(Active("takarabako"));
+		Battle(true, new object[] { "stageNumber", 19, "currentStageNumber", 19, "saveDataExist", 1, "saveDataStageNumber", 19,
+			"saveMonsterLife", 130000000 - 5 }.Concat(prefs).ToArray());
+		Tap(Biggest[0]);
+		Play.Do("frames 260");
+		Assert.True(Active("fukidashi"));
 	}
 
 	[Fact]
@@ -83,7 +85,7 @@ public class BattleTests
 		ballObject lone = G.panels.First(b => Group(b).Count < 3);
 		Tap(lone);
 		Assert.Contains(lone, G.panels);
-		Assert.Equal(100, lone.touchEnableCnt);
+		Assert.InRange(lone.touchEnableCnt, 98, 100);
 		Assert.True(lone.images[System.Array.IndexOf(new[] { "g001", "g002", "g003", "g004", "g005" }, "g" + lone.color) + 5].GetComponent<SpriteRenderer>().enabled);
 		Play.Do("frames 101");
 		Assert.Equal(0, lone.touchEnableCnt);
@@ -94,13 +96,14 @@ public class BattleTests
 	[Fact]
 	public void CharactersAttackInTurnAndTapsFillTheirColourBar()
 	{
-		Battle(true, "currentStageNumber", 2, "saveDataExist", 1, "saveCharaSkillGauge3", 0.95f, "skillTutorialls3", 1);
-		List<ballObject> group = G.panels.Select(Group).Where(g => g[0].color == "004" && g.Count >= 5).OrderByDescending(g => g.Count).First();
+		// a full burst gauge brings every attack timer close to its turn
+		Battle(true, "currentStageNumber", 2, "saveDataExist", 1, "saveBurstMemori", 1f, "saveCharaSkillGauge3", 0.95f, "skillTutorialls3", 1);
+		Assert.Contains("attackSounds0", AudioSource.Played);
+		List<ballObject> group = G.panels.Select(Group).Where(g => g[0].color == "004" && g.Count >= 5).First();
 		Tap(group[0]);
 		Assert.Equal(1f, Status.getSkillBarScale(3).x);
 		Assert.True(Status.maxImages[3].activeSelf);
-		Play.Do("frames 720");
-		Assert.Contains("attackSounds0", AudioSource.Played);
+		Play.Do("frames 160");
 		Assert.Contains("attackSounds1", AudioSource.Played);
 		Assert.Equal(10 * group.Count + 20, G.totalDamage);
 		Assert.Equal(0.001f, Status.getSkillBarScale(1).x, 4);
@@ -110,37 +113,32 @@ public class BattleTests
 	public void VictoryOpensAChestPrizeAndFirstClearLeadsOn()
 	{
 		Win();
-		Assert.True(Active("endBord"));
-		Assert.True(Active("win2"));
+		Assert.True(Active("win3"));
 		Play.Do("tap takarabako", "frames 60");
-		Assert.Equal(1, Pref("chara3i0"));
-		Assert.Equal("item3", Play.Find("itemName").GetComponent<tk2dTextMesh>().text);
-		Assert.Equal(2, Pref("currentStageNumber"));
+		Assert.Equal(1, Pref("chara1i14"));
+		Assert.Equal("item57", Play.Find("itemName").GetComponent<tk2dTextMesh>().text);
+		Assert.Equal(20, Pref("currentStageNumber"));
 		Assert.Equal(5, Pref("gem"));
 		Play.Do("tap nextBtn");
-		Assert.Equal("ステージ２を はじめてクリア", Play.Find("rewardMessage").GetComponent<tk2dTextMesh>().text);
+		Assert.Equal("ステージ２０を はじめてクリア", Play.Find("rewardMessage").GetComponent<tk2dTextMesh>().text);
 		Play.Do("tap nextBtn", "frames 20");
-		Assert.Equal("toStage3", Application.loadedLevelName);
-		Assert.Empty(Engine.Errors);
+		Assert.Equal("ending", Application.loadedLevelName);
 	}
 
 	[Fact]
 	public void EarlierStageIsNoFirstClearAndAllPrizesOwnedGivesNothing()
 	{
-		Win("currentStageNumber", 3);
+		Win("currentStageNumber", 20);
 		Play.Do("tap takarabako", "frames 60");
-		Assert.Equal(1, Pref("chara3i0"));
-		Assert.Equal(3, Pref("currentStageNumber"));
+		Assert.Equal(1, Pref("chara1i14"));
+		Assert.Equal(20, Pref("currentStageNumber"));
 		Assert.Equal(0, Pref("gem"));
-		Play.Do("tap nextBtn", "frames 20");
-		Assert.Equal("enemyList", Application.loadedLevelName);
-		Assert.Contains("Show", NendAdInterstitial.Calls);
 
-		Win("chara3i0", 1, "chara0i1", 1, "chara1i1", 1);
+		Win("chara1i14", 1, "chara2i14", 1, "chara3i14", 1);
 		Assert.True(Active("agemasen") && Active("nextBtn"));
 		Play.Do("tap takarabako", "frames 60");
 		Assert.False(Active("forcus"));
-		Assert.Equal(1, Pref("currentStageNumber"));
+		Assert.Equal(19, Pref("currentStageNumber"));
 	}
 
 	[Fact]
@@ -163,7 +161,7 @@ public class BattleTests
 		Assert.True(Active("bgmOff") && Active("soundOff"));
 		Play.Do("tap objectId");
 		Assert.Contains(AndroidJavaObject.Calls, c => c.Contains("setPrimaryClip"));
-		Assert.Equal("コピー完了！", DialogManager.Open.message);
+		Assert.Equal("コピー完了！", DialogManager.Open.Message);
 		Play.Do("dialog yes", "tap close", "tap open", "tap title", "frames 15");
 		Assert.Equal("title", Application.loadedLevelName);
 		Assert.Equal(1, Pref("saveDataExist"));

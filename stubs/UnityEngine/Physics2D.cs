@@ -206,14 +206,18 @@ namespace UnityEngine
 
 			var now = new List<KeyValuePair<Collider2D, Collider2D>>();
 			var nowSet = new HashSet<KeyValuePair<Collider2D, Collider2D>>(new PairComparer());
+			// the boxes' sides as floats, so the pair test below stays cheap on a board of many triggers
+			float[] r = new float[live.Count * 4];
+			for (int k = 0; k < live.Count; k++) { Bounds bk = boxes[k]; r[4 * k] = bk.min.x; r[4 * k + 1] = bk.max.x; r[4 * k + 2] = bk.min.y; r[4 * k + 3] = bk.max.y; }
 			for (int i = 0; i < live.Count; i++)
 			{
 				for (int j = i + 1; j < live.Count; j++)
 				{
 					Collider2D a = live[i], b = live[j];
 					if (!a.isTrigger && !b.isTrigger) continue;
+					if (Math.Min(r[4 * i + 1], r[4 * j + 1]) - Math.Max(r[4 * i], r[4 * j]) <= Epsilon
+						|| Math.Min(r[4 * i + 3], r[4 * j + 3]) - Math.Max(r[4 * i + 2], r[4 * j + 2]) <= Epsilon) continue;
 					if (ReferenceEquals(a.gameObject, b.gameObject)) continue;
-					if (!Overlaps(boxes[i], boxes[j])) continue;
 					var p = new KeyValuePair<Collider2D, Collider2D>(a, b);
 					now.Add(p);
 					nowSet.Add(p);
