@@ -17,9 +17,8 @@ public class chooseHako : MonoBehaviour {
 		itemId = data.prizes[num];
 		charaId = itemId % 4;
 		float tmp = (float)itemId / (float)4;
-		// Ceil is used here, while checkTakarabako uses Floor. For id 5, this gives item 2 rather
-		// than item 1.
-		if( data.checkCharaItem(charaId,(int)Mathf.Ceil(tmp)) == 1 ){
+		// The item index is id / 4 rounded down, as in checkTakarabako: id 5 is character 1, item 1.
+		if( data.checkCharaItem(charaId,(int)Mathf.Floor(tmp)) == 1 ){
 			opend = true;
 			opendImage.SetActive(true);
 		}
@@ -35,7 +34,7 @@ public class chooseHako : MonoBehaviour {
 		
 		getItem.SetActive(true);
 		float tmp = (float)itemId / (float)4;
-		data.setCharaItem(charaId,(int)Mathf.Ceil(tmp));
+		data.setCharaItem(charaId,(int)Mathf.Floor(tmp));
 		data.itemId = itemId;
 		data.getItemFlag = true;
 		nextBtn.SetActive(true);

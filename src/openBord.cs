@@ -310,7 +310,9 @@ public class openBord : MonoBehaviour {
 						if (gameData.endGame) {
 							return;		
 						}
-						if(burst.activeSelf || bord.activeSelf){
+						// An open tutorial (the first play's too) pages on "tutorial" taps
+						// through tutorialBoard; it is not opened and paused again.
+						if(burst.activeSelf || bord.activeSelf || Tutorial.activeSelf){
 							return;
 						}
 						if (gameData.touchEnable) {
@@ -472,7 +474,8 @@ public class openBord : MonoBehaviour {
 					// Clearing buttonAnim after each action makes it fire only once.
 					buttonAnim = null;
 				} else if (buttonAnim.tagName == "toRetry") {
-						
+					// The pause menu stopped time; it runs again in the next score attack.
+					gameData.pauseAllData(false);
 					PlayerPrefs.SetString ("nextScene", "scoreAttack");
 					Application.LoadLevel ("loading");
 					buttonAnim = null;

@@ -9,17 +9,7 @@ public class BattleTests
 	// Starts the battle with the tutorial done and the given prefs ("key", value, ...); fresh data unless resumed.
 	static void Battle(bool fresh, params object[] prefs)
 	{
-		if (fresh) Play.Fresh();
-		Engine.DataPath = Play.Data;
-		PlayerPrefs.SetInt("totorialFlg", 1);
-		for (int i = 0; i + 1 < prefs.Length; i += 2)
-		{
-			if (prefs[i + 1] is float f) PlayerPrefs.SetFloat((string)prefs[i], f);
-			else PlayerPrefs.SetInt((string)prefs[i], (int)prefs[i + 1]);
-		}
-		PlayerPrefs.Save();
-		Play.Start("game", fresh: false);
-		Play.Do("frames 60");
+		Play.Battle(fresh, 60, prefs);
 	}
 
 	static game G { get { return Play.Find("GameObject").GetComponent<game>(); } }

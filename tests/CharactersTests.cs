@@ -9,11 +9,7 @@ public class CharactersTests
 	// Starts the scene on saved data: the cleared world and the owned items ("chara1i3 ...").
 	static Characters Start(int world, params string[] owned)
 	{
-		Play.Fresh();
-		PlayerPrefs.SetInt("currentStageNumber", world);
-		foreach (string key in owned) PlayerPrefs.SetInt(key, 1);
-		PlayerPrefs.Save();
-		Play.Start("characters", fresh: false);
+		Play.Launch("characters", true, owned.SelectMany(key => new object[] { key, 1 }).Concat(new object[] { "currentStageNumber", world }).ToArray());
 		Play.Do("frames 2");
 		return Play.Find("CharactersScript").GetComponent<Characters>();
 	}

@@ -16,10 +16,7 @@ public class StoryTests
 	// Starts the scene on a data folder that already holds these ints.
 	static void StartWith(string scene, params object[] prefs)
 	{
-		Play.Start(scene);
-		for (int i = 0; i < prefs.Length; i += 2) PlayerPrefs.SetInt((string)prefs[i], (int)prefs[i + 1]);
-		PlayerPrefs.Save();
-		Play.Start(scene, fresh: false);
+		Play.Launch(scene, true, prefs);
 	}
 
 	[Fact]

@@ -10,15 +10,7 @@ public class TitleTests
 	// Starts a scene after saving the given prefs ("key", value, ...), on a fresh data folder or the last one.
 	static void Launch(bool fresh, params object[] prefs)
 	{
-		if (fresh) Play.Fresh();
-		Engine.DataPath = Play.Data;
-		for (int i = 0; i + 1 < prefs.Length; i += 2)
-		{
-			if (prefs[i + 1] is int) PlayerPrefs.SetInt((string)prefs[i], (int)prefs[i + 1]);
-			else PlayerPrefs.SetString((string)prefs[i], (string)prefs[i + 1]);
-		}
-		PlayerPrefs.Save();
-		Play.Start("title", fresh: false);
+		Play.Launch("title", fresh, prefs);
 		foreach (string s in new[] { "opening", "enemyList", "loading", "characters", "game" }) Engine.RegisterScene(s, () => { });
 		Play.Do("frames 10");
 	}

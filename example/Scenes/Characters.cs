@@ -54,6 +54,7 @@ public static partial class Scenes
 		GameObject scrollView = Obj("ScrollView", root, 6, 0);
 		Add<UIScrollView>(scrollView);
 		for (int i = 0; i < 15; i++) Set(Add<showDetail>(Btn("item" + i, scrollView, i % 3 - 1, 2 - i / 3)), "number", i);
+		CharactersViewport(cam, scrollView);
 		Add<UIScrollBar>(Obj("scrollBar", Obj("barPanel", root, 6, 0), 1.6f, 0));
 		GameObject menu = Obj("selectMenu", root);
 		Set(Add<showProfile>(Btn("profileBtn", menu, -2, 4.3f)), "charactersObj", script, "profileBord", profile);

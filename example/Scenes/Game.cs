@@ -21,10 +21,14 @@ public static partial class Scenes
 	static void Scene_game()
 	{
 		BattleParts b = Battle();
+		Components(b);
 		game g = b.game;
 		GameSettings gs = b.settings;
 		BoardPrinter = () => g ? BattleBoard(g, gs) : "no board in this scene\n";
 	}
+
+	// The loose components that the battle scene holds (Loose.cs).
+	static partial void Components(BattleParts b);
 
 	// The gems by rows, top first: colour digit, then * burst, - greyed (miss), v falling, ! hint light.
 	static string BattleBoard(game g, GameSettings gs)
@@ -75,7 +79,12 @@ public static partial class Scenes
 			return go;
 		});
 		Prefab("Prefabs/damageNumberController", () => { GameObject go = Obj("damageNumberController"); Add<damageNumberController>(go); return go; });
-		Prefab("Prefabs/damageNumberObj", () => BtArt("damageNumberObj", null));
+		Prefab("Prefabs/damageNumberObj", () =>
+		{
+			GameObject digit = BtArt("damageNumberObj", null);
+			Set(Add<damage>(digit), "self", digit);
+			return digit;
+		});
 		Prefab("Prefabs/Score", () => { GameObject go = Obj("Score"); Text(go); return go; });
 		for (int i = 0; i <= 20; i++)
 		{
@@ -112,16 +121,27 @@ public static partial class Scenes
 		Gem("ball_2", -20);
 		Gem("ball_miya", -30);
 
+		// the game's Update runs before the skill cut-ins' skillAnimController (Loose.cs) hides them
+		GameObject go = Obj("GameObject");
+
 		// characters, their gauges, effects and skill cut-ins
 		string[] names = { "pink_idle_01", "blue_idle_01", "yellow_idle01", "green_idle_01" };
 		float[] xs = { -2.6f, -1.6f, 1.6f, 2.6f };
+		// each character's skill states and the animation events that drive its skill (CharacterAnim)
+		string[][] skillStates = {
+			new[] { "chara_attack_charge/0.2/chara_attack_wait", "chara_attack_in/0.5/chara_attack_action", "chara_attack_action/1/upper", "upper/0.5/chara_attack_out" },
+			new[] { "chara_attack_in/0.5/chara_attack_out/zumiSkillSE,zumiSkillStar" },
+			new[] { "chara_attack_in/0.5/chara_attack_wait/miyaSkillThunder,miyaSkillStart", "chara_attack_action_charge/1/chara_attack_action/miyaHasha",
+				"chara_attack_action/0.5/chara_attack_out/miyaSkillEnd" },
+			new[] { "chara_attack_in/0.5/chara_attack_wait", "chara_attack_action/0.3/chara_attack_wait" } };
 		GameObject[] chars = new GameObject[4], bars = new GameObject[4], colors = new GameObject[4], maxes = new GameObject[4],
 			gages = new GameObject[4], effects = new GameObject[5], wins = new GameObject[4], cutins = new GameObject[4], panelEffects = new GameObject[4], skills = new GameObject[4];
 		for (int i = 0; i < 4; i++)
 		{
 			chars[i] = Obj(names[i], null, xs[i], 2.4f, "character");
 			Sprite(chars[i], names[i]);
-			Anim(chars[i], "chara_idle", "chara_punch/1.7/attack_to_idle", "attack_to_idle/0.2/chara_idle");
+			Anim(chars[i], "chara_idle", "chara_punch/1.7/attack_to_idle", "attack_to_idle/0.2/chara_idle", "chara_attack_wait", "chara_attack_out/0.3/chara_idle");
+			Anim(chars[i], skillStates[i]);
 			Add<CharacterAnim>(chars[i]);
 			gages[i] = Obj("skillGage" + i, null, xs[i], 1.95f);
 			bars[i] = BtArt("bar" + i, gages[i]);
@@ -162,7 +182,6 @@ public static partial class Scenes
 		GameObject gemNumber = Obj("gemNumber", gems);
 		Text(gemNumber);
 
-		GameObject go = Obj("GameObject");
 		b.game = Set(Add<game>(go), "bgs", bgs, "burstItems", burstItems, "puzzleBg", puzzleBg, "skillModal", b.skillModal,
 			"MemoriObject", memori, "CameraObj", cam, "monsterGage", monsterGage, "monsterDamageMator", mator, "burstGage", burstGage,
 			"gems", gems, "gemNumberObject", gemNumber, "pikapika", pikapika, "skillObjects", skills, "defeatEffect", defeat, "scoreAttackFlg", scoreAttack);
@@ -172,6 +191,7 @@ public static partial class Scenes
 		Button("open", null, -2.6f, 5.4f);
 		Button("tutorial", null, -1.4f, 5.4f);
 		Button("shop", null, 2.6f, 5.4f);
+		Set(Add<TapjoyController>(Button("tapjoyNgen", null, 0, 5.4f)), "gameObj", go);
 		GameObject twObj = Obj("TWObj");
 		Add<TwController>(twObj);
 		GameObject fbObj = Obj("FBObj");
@@ -193,6 +213,7 @@ public static partial class Scenes
 		b.shopBord = Off(Obj("shopBord", b.bord));
 		BtKey("close", b.shopBord, 2, 2.5f);
 		for (int i = 1; i <= 5; i++) BtKey("buy" + i, b.shopBord, 0, 2 - i);
+		Button("tapjoy", b.shopBord, 0, -4);
 		GameObject gemNumber2 = Obj("gemNumber2", b.shopBord, 0, 2.5f);
 		Text(gemNumber2);
 		GameObject kakinDame = Off(Obj("kakinDame", b.bord));
@@ -209,8 +230,8 @@ public static partial class Scenes
 		// the tutorial, the skill tutorial and the skill tips of the first stage
 		b.tutorial = Obj("Tutorial");
 		b.tutorial.transform.localPosition = new Vector3(0, 0, -3);
-		GameObject[] messages = Enumerable.Range(0, 31).Select(i => Off(BtArt("message" + i, b.tutorial, 0, 3))).ToArray();
-		Button("tutorialNext", b.tutorial, 2, -4.6f);
+		GameObject[] messages = Enumerable.Range(0, 31).Select(i => Off(Button("message" + i, b.tutorial, 0, 3, "tutorial"))).ToArray();
+		Button("tutorialNext", b.tutorial, 1, -5);
 		Button("skip", b.tutorial, -2, -4.6f);
 		Set(Add<TutorialController>(b.tutorial), "gameObj", go, "messages", messages);
 		b.skillTutorial = Obj("SkillTutorial");
@@ -237,7 +258,7 @@ public static partial class Scenes
 			"gemNumberObject", burstGems, "gemNumberObject2", gemNumber2, "Tutorial", b.tutorial, "SkillTutorial", b.skillTutorial,
 			"SkillGuide", b.skillGuide);
 		Set(Add<FbController>(fbObj), "gameData", settings, "pointString", b.chest.transform.Find("pointString").gameObject,
-			"Rewards", b.endBord.transform.Find("Rewards").gameObject);
+			"Rewards", RewardsBoard(b.bord));
 		return b;
 	}
 
@@ -248,11 +269,7 @@ public static partial class Scenes
 		end.transform.localPosition = new Vector3(0, 0, -1);
 		GameObject winBg = Off(BtArt("winBg", end));
 		Button("twitter", end, -2, -4.3f);
-		GameObject rewards = Off(Obj("Rewards", end));
-		rewards.transform.localPosition = new Vector3(0, 0, -1);
-		Set(Add<Rewards>(rewards), "rewardTitle", BtArt("rewardTitle", rewards, 0, 2), "presentTitle", Off(BtArt("presentTitle", rewards, 0, 2)));
-		Text(Obj("rewardMessage", rewards));
-		BtKey("close", rewards, 2, 2.5f);
+		GameObject rewards = RewardsBoard(end);
 
 		GameObject chest = b.chest = Obj("takarabakoBord", end, 0, 6);
 		GameObject[] boxes = new GameObject[3], opened = new GameObject[3], closed = new GameObject[3], hanabis = new GameObject[3];
@@ -287,6 +304,17 @@ public static partial class Scenes
 			"closedImage", closed, "atkLvObj", texts[1], "skillLvObj", texts[2], "pointString", texts[3],
 			"winCharacters", Enumerable.Range(0, 4).Select(i => Off(BtArt("winChara" + i, chest, -1.5f + i, -2))).ToArray());
 		return end;
+	}
+
+	// A reward message board (first clear, sharing) with its close button.
+	static GameObject RewardsBoard(GameObject parent)
+	{
+		GameObject rewards = Off(Obj("Rewards", parent));
+		rewards.transform.localPosition = new Vector3(0, 0, -1);
+		Set(Add<Rewards>(rewards), "rewardTitle", BtArt("rewardTitle", rewards, 0, 2), "presentTitle", Off(BtArt("presentTitle", rewards, 0, 2)));
+		Text(Obj("rewardMessage", rewards));
+		BtKey("close", rewards, 2, 2.5f);
+		return rewards;
 	}
 
 	// A gem template: its box (tag gem), 14 colour images, the bound animator, the hint light and four Pile triggers

@@ -34,6 +34,7 @@ public static partial class Scenes
 		TitleKey("credit", null, -2, -4);
 		TitleKey("gamecenter", null, 0, -4);
 		TitleKey("kiyaku_check", null, 2, -4);
+		TitleExtras();
 	}
 
 	// A tappable art: a box and a blank sprite; the tag defaults to the name.
