@@ -7,8 +7,6 @@ public static partial class Scenes
 	static void Prefab_Characters()
 	{
 		Prefab("items/itemImageNGUI", () => { GameObject go = Obj("itemImageNGUI"); Add<UI2DSprite>(go); return go; });
-		Sheet("Prefabs/NumS", "NumS_", 10);
-		Resources.sheets["items/tresures"] = Sheet("items/tresures", "item", 60).Append(Blank("noitem")).ToArray();
 		Resources.sheets["collections"] = new Object[] { Blank("c003_noItem"), Blank("c004_item") };
 	}
 

@@ -98,10 +98,8 @@ public static partial class Scenes
 				return m;
 			});
 		}
-		if (!Resources.sheets.ContainsKey("Prefabs/NumS")) Sheet("Prefabs/NumS", "NumS_", 10);
 		Resources.sheets["Prefabs/NumL2"] = Sheet("Prefabs/NumL2", "NumL2_", 10).Append(Blank("NumL2_00")).ToArray();
 		Sheet("Prefabs/tresuares", "item_image", 60);
-		if (!Resources.sheets.ContainsKey("items/tresures")) Sheet("items/tresures", "item", 60);
 	}
 
 	// The battle: what game.cs, openBord and the boards find by name, get through fields, tag and collide with.

@@ -1,4 +1,5 @@
 // The prefabs that the scripts load by name and that every scene shares.
+using System.Linq;
 using UnityEngine;
 
 public static partial class Scenes
@@ -30,6 +31,9 @@ public static partial class Scenes
 			return purchase;
 		});
 		Prefab("Prefabs/iPadChecker", () => Obj("iPadChecker"));
+		// the digits and the item images that the battle and the characters screen share
+		Sheet("Prefabs/NumS", "NumS_", 10);
+		Resources.sheets["items/tresures"] = Sheet("items/tresures", "item", 60).Append(Blank("noitem")).ToArray();
 	}
 
 	// A scene started directly gets the kept objects that title makes on the way in.
