@@ -96,7 +96,6 @@ public static class Host
 		Input.mousePosition = new Vector3(screen.x, screen.y, 0);
 		Input.mouseDown = down;
 		Input.mouseUp = !down;
-		Input.mouseHeld = down;
 		Engine.Step();
 		Input.mouseDown = Input.mouseUp = false;
 	}

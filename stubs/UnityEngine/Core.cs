@@ -30,7 +30,6 @@ namespace UnityEngine
 		public override bool Equals(object o) { return o is Object u ? this == u : (o == null && !this); }
 		public override int GetHashCode() { return base.GetHashCode(); }
 		public override string ToString() { return name; }
-		public int GetInstanceID() { return GetHashCode(); }
 
 		public static void Destroy(Object obj) { Destroy(obj, 0f); }
 		public static void Destroy(Object obj, float t)
@@ -38,7 +37,6 @@ namespace UnityEngine
 			if (!obj) return;
 			Engine.destroys.Add(new KeyValuePair<Object, float>(obj, Time.time + t));
 		}
-		public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
 		public static void DontDestroyOnLoad(Object obj)
 		{
 			GameObject go = obj as GameObject ?? (obj as Component)?.gameObject;
@@ -46,8 +44,6 @@ namespace UnityEngine
 		}
 		public static Object Instantiate(Object original) { return Engine.Clone(original, null, null); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Engine.Clone(original, position, rotation); }
-		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
-		public static Object FindObjectOfType(Type type) { return Engine.All<Component>().FirstOrDefault(c => type.IsInstanceOfType(c)); }
 	}
 
 	public class GameObject : Object
@@ -89,20 +85,7 @@ namespace UnityEngine
 		}
 		public T GetComponent<T>() where T : class { return components.OfType<T>().FirstOrDefault(); }
 		public Component GetComponent(Type type) { return components.FirstOrDefault(c => type.IsInstanceOfType(c)); }
-		public Component GetComponent(string type) { return components.FirstOrDefault(c => c.GetType().Name == type); }
 		public T[] GetComponents<T>() where T : class { return components.OfType<T>().ToArray(); }
-		public T GetComponentInChildren<T>() where T : class
-		{
-			T found = GetComponent<T>();
-			if (found != null) return found;
-			foreach (Transform child in transform.children)
-			{
-				found = child.gameObject.GetComponentInChildren<T>();
-				if (found != null) return found;
-			}
-			return null;
-		}
-
 		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
@@ -126,13 +109,8 @@ namespace UnityEngine
 			}
 			return null;
 		}
-		public static GameObject FindWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
-		public static GameObject[] FindGameObjectsWithTag(string tag) { return Engine.objects.Where(g => g.tag == tag && g.activeInHierarchy).ToArray(); }
 
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
-		public Camera camera { get { return GetComponent<Camera>(); } }
-		public Collider2D collider2D { get { return GetComponent<Collider2D>(); } }
-		public Rigidbody2D rigidbody2D { get { return GetComponent<Rigidbody2D>(); } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 	}
 
@@ -146,16 +124,12 @@ namespace UnityEngine
 		public bool CompareTag(string t) { return gameObject.tag == t; }
 		public T GetComponent<T>() where T : class { return gameObject.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
-		public Component GetComponent(string type) { return gameObject.GetComponent(type); }
 		public T[] GetComponents<T>() where T : class { return gameObject.GetComponents<T>(); }
-		public T GetComponentInChildren<T>() where T : class { return gameObject.GetComponentInChildren<T>(); }
 		public void SendMessage(string methodName) { gameObject.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value) { gameObject.SendMessage(methodName, value); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { gameObject.SendMessage(methodName, value, options); }
 		public Renderer renderer { get { return gameObject.renderer; } }
-		public Camera camera { get { return gameObject.camera; } }
-		public Collider2D collider2D { get { return gameObject.collider2D; } }
-		public Rigidbody2D rigidbody2D { get { return gameObject.rigidbody2D; } }
+		public Camera camera { get { return gameObject.GetComponent<Camera>(); } }
 		public AudioSource audio { get { return gameObject.audio; } }
 
 		internal virtual bool isEnabled { get { return true; } }
@@ -258,9 +232,6 @@ namespace UnityEngine
 			object[] args = m.GetParameters().Length == 0 ? null : new object[] { value };
 			return StartCoroutine((IEnumerator)m.Invoke(this, args));
 		}
-		public void StopCoroutine(string methodName) { coroutines.RemoveAll(c => c.method == methodName); }
-		public void StopCoroutine(IEnumerator routine) { coroutines.RemoveAll(c => c.routine == routine); }
-		public void StopCoroutine(Coroutine co) { co.done = true; coroutines.Remove(co); }
 		public void StopAllCoroutines() { foreach (Coroutine c in coroutines) c.done = true; coroutines.Clear(); }
 		public void Invoke(string methodName, float time) { StartCoroutine(Later(methodName, time)); }
 		IEnumerator Later(string methodName, float time)
@@ -277,20 +248,14 @@ namespace UnityEngine
 		internal float until;
 		public WaitForSeconds(float seconds) { until = Time.time + seconds; }
 	}
-	public class WaitForEndOfFrame : YieldInstruction { }
-	public class WaitForFixedUpdate : YieldInstruction { }
 
 	public class Coroutine : YieldInstruction
 	{
 		readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
-		internal readonly IEnumerator routine;
-		internal readonly string method;
 		internal bool done;
 		object waiting;
 		internal Coroutine(IEnumerator r)
 		{
-			routine = r;
-			method = r?.GetType().Name.Split('>')[0].TrimStart('<');
 			if (r != null) stack.Push(r); else done = true;
 		}
 		bool Ready()
@@ -340,7 +305,6 @@ namespace UnityEngine
 		public static float fixedDeltaTime = 1f / 60f;
 		public static float deltaTime { get { return timeScale / 60f; } }
 		public static float unscaledDeltaTime { get { return 1f / 60f; } }
-		public static float realtimeSinceStartup { get { return frameCount / 60f; } }
 	}
 
 	public static class Screen
@@ -352,14 +316,11 @@ namespace UnityEngine
 	public static class Input
 	{
 		public static Vector3 mousePosition;
-		public static bool mouseDown, mouseUp, mouseHeld;
+		public static bool mouseDown, mouseUp;
 		public static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
 		public static bool GetMouseButtonDown(int button) { return button == 0 && mouseDown; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && mouseUp; }
-		public static bool GetMouseButton(int button) { return button == 0 && (mouseHeld || mouseDown); }
 		public static bool GetKey(KeyCode key) { return keys.Contains(key); }
-		public static bool GetKeyDown(KeyCode key) { return keys.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return false; }
 	}
 
 	public class Camera : Behaviour
@@ -393,10 +354,8 @@ namespace UnityEngine
 		public static int targetFrameRate;
 		public static bool quitRequested;
 		public static RuntimePlatform platform = RuntimePlatform.Android;
-		public static bool isPlaying = true;
 		public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
 		public static string persistentDataPath { get { return Engine.DataPath; } }
-		public static string dataPath { get { return AppContext.BaseDirectory; } }
 		public static void LoadLevel(string name) { Engine.pendingLevel = new AsyncOperation { scene = name }; }
 		public static AsyncOperation LoadLevelAsync(string name)
 		{
@@ -423,13 +382,10 @@ namespace UnityEngine
 			string file = Directory.Exists(dir) ? Directory.GetFiles(dir, Path.GetFileName(path) + ".*").FirstOrDefault() : null;
 			return file == null ? null : new TextAsset(File.ReadAllText(file)) { name = Path.GetFileName(path) };
 		}
-		public static Object Load(string path, Type type) { Object o = Load(path); return type.IsInstanceOfType(o) ? o : null; }
-		public static T Load<T>(string path) where T : Object { return Load(path) as T; }
 		public static T[] LoadAll<T>(string path) where T : Object
 		{
 			return sheets.TryGetValue(path, out Object[] all) ? all.OfType<T>().ToArray() : new T[0];
 		}
-		public static Object[] LoadAll(string path) { return LoadAll<Object>(path); }
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true, progress = 1 }; }
 	}
 
@@ -461,8 +417,6 @@ namespace UnityEngine
 		public static void SetFloat(string key, float value) { All[key] = "f:" + value.ToString("R", System.Globalization.CultureInfo.InvariantCulture); }
 		public static void SetString(string key, string value) { All[key] = "s:" + value; }
 		public static bool HasKey(string key) { return All.ContainsKey(key); }
-		public static void DeleteKey(string key) { All.Remove(key); }
-		public static void DeleteAll() { All.Clear(); }
 		public static void Save()
 		{
 			Directory.CreateDirectory(Engine.DataPath);
@@ -495,7 +449,7 @@ namespace UnityEngine
 			Resources.assets.Clear(); Resources.sheets.Clear();
 			Application.OpenedUrls.Clear(); Application.loadedLevelName = ""; Application.quitRequested = false;
 			Time.time = 0; Time.frameCount = 0; Time.timeScale = 1;
-			Input.mouseDown = Input.mouseUp = Input.mouseHeld = false; Input.keys.Clear();
+			Input.mouseDown = Input.mouseUp = false; Input.keys.Clear();
 			pendingLevel = null; mouseTarget = null; building = 0;
 			scheduler.queue.Clear(); Errors.Clear();
 			Physics2D.EngineReset(); AudioSource.Played.Clear();
