@@ -13,7 +13,7 @@ public static class Host
 		Engine.DataPath = data;
 		UnityEngine.Random.seed = seed;
 		Scenes.RegisterAll();
-		if (scene != "title" && scene != "top") Scenes.Boot();
+		if (scene != "title") Scenes.Boot();
 		Engine.LoadScene(scene);
 	}
 

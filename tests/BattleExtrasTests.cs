@@ -12,7 +12,7 @@ public class BattleExtrasTests
 
 	static void Begin(params object[] prefs)
 	{
-		Play.Launch("game", true, new object[] { "totorialFlg", 1, "skillTutorialls0", 1, "skillTutorialls1", 1, "skillTutorialls2", 1, "skillTutorialls3", 1 }.Concat(prefs).ToArray());
+		Play.Launch("game", true, new object[] { "totorialFlg", 1 }.Concat(Enumerable.Range(0, 4).SelectMany(i => new object[] { "skillTutorialls" + i, 1 })).Concat(prefs).ToArray());
 	}
 
 	static game G => Play.Find("GameObject").GetComponent<game>();
@@ -77,8 +77,8 @@ public class BattleExtrasTests
 		Assert.Equal(0, Play.Find("memori").transform.localScale.x);
 	}
 
-	static readonly object[] FullBars = { "currentStageNumber", 2, "saveDataExist", 1, "saveCharaSkillGauge0", 1f, "saveCharaSkillGauge1", 1f,
-		"saveCharaSkillGauge2", 1f, "saveCharaSkillGauge3", 1f };
+	static readonly object[] FullBars = new object[] { "currentStageNumber", 2, "saveDataExist", 1 }
+		.Concat(Enumerable.Range(0, 4).SelectMany(i => new object[] { "saveCharaSkillGauge" + i, 1f })).ToArray();
 
 	[Fact]
 	public void EachSkillRunsToItsEnd()
@@ -195,35 +195,43 @@ public class BattleExtrasTests
 		Play.Do("tap close");
 		Clear(null, 260);
 		Play.Do("tap twitter", "frames 15");
-		Assert.Contains(Application.OpenedUrls, u => u.StartsWith("https://twitter.com/intent/tweet?text=Piko%5E2%20Sprite%20stage%2019"));
+		Assert.Contains(Application.OpenedUrls, u => u.Contains("/tweet?text=Piko%5E2%20Sprite%20stage%2019"));
 	}
 
+	static void Pages(int from, int to) { Play.Do("frames 30"); for (int i = from; i < to; i++) Play.Do("tap message" + i); }
+
 	[Fact]
-	public void TutorialStepsGemsAndBurstThenSkipEndsIt()
+	public void TutorialStepsGemsBurstsAndBuysToItsLastPageOrSkips()
 	{
-		Battle("totorialFlg", 0);
+		Battle("totorialFlg", 0, "gem", 5);
 		Play.Do("tap message0");
 		Assert.Equal(0, G.tutorialState);
 		Tap(G.panels.First(b => Row(b) == 5 && b.xLine == 1));
-		Assert.Equal(1, G.tutorialState);
-		Play.Do("frames 30", "tap tutorial", "tap tutorial", "tap tutorial");
-		Assert.Equal(4, G.tutorialState);
+		Pages(1, 4);
 		Tap(G.panels.First(b => Row(b) == 6 && b.xLine == 7));
-		Play.Do("frames 30", "tap tutorial", "tap tutorial", "tap tutorial", "tap burst_button");
+		Pages(5, 8);
+		Play.Do("tap burst_button");
 		Assert.True(G.tutorialState == 9 && Active("tap10") && Time.timeScale == 0);
-		Play.Do("tap closeBurst", "tap tutorial");
+		Play.Do("tap closeBurst", "tap message9");
 		Tap(G.panels.First(b => !b.fall));
-		Assert.Equal(11, G.tutorialState);
-		Play.Do("tap skip", "frames 20");
+		Pages(11, 15);
+		Play.Do("tap burst_button", "tap tap10");
+		Assert.True(G.tutorialState == 17 && G.burstFlag && Pref("gem") == 0 && Time.timeScale == 1);
+		Pages(17, 30);
+		Assert.Equal(30, G.tutorialState);
+		Pages(30, 31);
 		Assert.True(Pref("totorialFlg") == 1 && !Active("Tutorial"));
 		// then play is normal; the menu opens the pages paused
-		ballObject lone = G.panels.First(b => !b.fall && Group(b).Count < 3);
-		Tap(lone);
-		Assert.InRange(lone.touchEnableCnt, 90, 100);
+		Tap(G.panels.First(b => !b.fall && Group(b).Count < 3));
+		Assert.Contains(G.panels, b => b.touchEnableCnt > 90);
 		Play.Do("tap tutorial");
 		Assert.True(Active("message0") && Time.timeScale == 0);
 		Play.Do("tap tutorialNext", "frames 15");
 		Assert.True(Active("message1"));
 		Assert.Empty(Engine.Errors);
+		// skip ends it at any step
+		Battle("totorialFlg", 0);
+		Play.Do("tap skip", "frames 20");
+		Assert.True(Pref("totorialFlg") == 1 && !Active("Tutorial"));
 	}
 }

@@ -83,6 +83,22 @@ public class BattleTests
 		Assert.Contains(G.panels, b => b.isNoticed);
 	}
 
+	// Colours by column + 2 × row (mod 5) leave no group; 10 frames later one gem's two neighbours take its colour.
+	[Fact]
+	public void BoardWithNoGroupGetsOneRecoloured()
+	{
+		Battle(true);
+		foreach (ballObject b in G.panels)
+		{
+			b.color = "00" + ((b.xLine + 2 * (int)System.Math.Round((b.getY() + 4.6f) / 0.9f)) % 5 + 1);
+			b.setColor(b.color);
+		}
+		Assert.DoesNotContain(G.panels, b => Group(b).Count >= 3);
+		Play.Do("frames 15");
+		Assert.Equal(2, Engine.Objects.Count(o => o.name == "changeBomb(Clone)"));
+		Assert.Single(G.panels.Select(Group).Where(g => g.Count >= 3).Select(g => g.OrderBy(b => b.id).First()).Distinct());
+	}
+
 	[Fact]
 	public void CharactersAttackInTurnAndTapsFillTheirColourBar()
 	{

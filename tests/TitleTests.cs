@@ -108,6 +108,7 @@ public class TitleTests
 		Assert.True(new Vector3(0.06f, -1.56f, 0) == Play.Find("toList").transform.position);
 		Play.Do("release toList");
 		Assert.Equal("enemyList", Application.loadedLevelName);
+		Assert.NotNull(Play.Find("SoundController"));
 	}
 
 	[Fact]

@@ -119,7 +119,6 @@ public static partial class Scenes
 		Gem("ball_2", -20);
 		Gem("ball_miya", -30);
 
-		// the game's Update runs before the skill cut-ins' skillAnimController (Loose.cs) hides them
 		GameObject go = Obj("GameObject");
 
 		// characters, their gauges, effects and skill cut-ins

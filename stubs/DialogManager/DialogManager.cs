@@ -19,9 +19,8 @@ public class DialogManager
 	// The dialog on screen (null when none) and every dialog shown, oldest first.
 	public static Dialog Open { get; internal set; }
 	public static readonly List<Dialog> Shown = new List<Dialog>();
-	public static string[] Labels = { "Yes", "No", "Close" };
 
-	public void SetLabel(string decide, string cancel, string close) { Labels = new[] { decide, cancel, close }; }
+	public void SetLabel(string decide, string cancel, string close) { }
 
 	public void ShowSubmitDialog(string title, string message, Action<bool> callback) { Show("submit", title, message, callback); }
 	public void ShowSelectDialog(string title, string message, Action<bool> callback) { Show("select", title, message, callback); }

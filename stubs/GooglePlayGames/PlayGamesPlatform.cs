@@ -22,13 +22,9 @@ namespace GooglePlayGames
 
 		class User : ILocalUser
 		{
-			public bool authenticated { get; set; }
-			public string userName { get { return authenticated ? "Play Games Player" : ""; } }
-			public string id { get { return authenticated ? "1" : ""; } }
 			public void Authenticate(Action<bool> callback)
 			{
 				Calls.Add("Authenticate");
-				authenticated = true;
 				if (callback != null) callback(true);
 			}
 		}
@@ -58,9 +54,6 @@ namespace GooglePlayGames.BasicApi
 	// Receives the results of AppStateClient's loads and updates.
 	public interface OnStateLoadedListener
 	{
-		void OnStateLoaded(bool success, int slot, byte[] data);
-		byte[] OnStateConflict(int slot, byte[] localData, byte[] serverData);
-		void OnStateSaved(bool success, int slot);
 	}
 }
 
@@ -68,12 +61,9 @@ namespace GooglePlayGames.BasicApi.Multiplayer
 {
 	public class TurnBasedMatch
 	{
-		public string MatchId;
-		public byte[] Data;
 	}
 
 	public class Invitation
 	{
-		public string InvitationId;
 	}
 }

@@ -9,15 +9,14 @@ namespace Kayac.Lobi.SDK
 	{
 		// Every call, e.g. "StartCapturing", "PresentLobiPost title|description|120|scoreAttack".
 		public static readonly List<string> Calls = new List<string>();
-		public static bool IsCapturing { get; private set; }
 		static string dismissObject, dismissMethod;
 
 		public static void SetMicEnable(bool enabled) { Calls.Add("SetMicEnable " + enabled); }
 		public static void SetMicVolume(float volume) { Calls.Add("SetMicVolume " + volume.ToString(CultureInfo.InvariantCulture)); }
 		public static void SetGameSoundVolume(float volume) { Calls.Add("SetGameSoundVolume " + volume.ToString(CultureInfo.InvariantCulture)); }
 		public static void SetCapturePerFrame(int frames) { Calls.Add("SetCapturePerFrame " + frames); }
-		public static void StartCapturing() { IsCapturing = true; Calls.Add("StartCapturing"); }
-		public static void StopCapturing() { IsCapturing = false; Calls.Add("StopCapturing"); }
+		public static void StartCapturing() { Calls.Add("StartCapturing"); }
+		public static void StopCapturing() { Calls.Add("StopCapturing"); }
 
 		public static void RegisterDismissingPostVideoViewNotification(string gameObjectName, string methodName)
 		{

@@ -1,35 +1,27 @@
 // Stand-in for the NGUI plug-in: widgets that keep their values (UILabel, UI2DSprite), UIRoot, UIScrollView, UIScrollBar.
 using UnityEngine;
 
-public class UIWidget : MonoBehaviour
-{
-	public Color color = Color.white;
-}
-
-public class UILabel : UIWidget
+public class UILabel : MonoBehaviour
 {
 	public string text = "";
 }
 
-public class UI2DSprite : UIWidget
+public class UI2DSprite : MonoBehaviour
 {
+	public Color color = Color.white;
 	public Sprite sprite2D;
 }
 
 public class UIRoot : MonoBehaviour
 {
-	public enum Scaling { Flexible, Constrained, ConstrainedOnMobiles, PixelPerfect, FixedSize, FixedSizeOnMobiles }
+	public enum Scaling { Flexible, Constrained }
 	public Scaling scalingStyle = Scaling.Flexible;
 	public int manualHeight = 720;
-	public int minimumHeight = 320;
-	public int maximumHeight = 1536;
 }
 
 public class UIScrollView : MonoBehaviour
 {
-	public Vector2 dragAmount;
-	public void SetDragAmount(float x, float y, bool updateScrollbars) { dragAmount = new Vector2(x, y); }
-	public void ResetPosition() { dragAmount = new Vector2(0, 0); }
+	public void SetDragAmount(float x, float y, bool updateScrollbars) { }
 }
 
 public class UIScrollBar : MonoBehaviour

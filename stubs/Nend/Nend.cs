@@ -17,10 +17,6 @@ public class NendAdBanner : MonoBehaviour
 {
 	// Every call, e.g. "Show NendAdBanner".
 	public static readonly List<string> Calls = new List<string>();
-	public bool IsShown { get; private set; }
 
-	public void Show() { IsShown = true; Calls.Add("Show " + name); }
-	public void Hide() { IsShown = false; Calls.Add("Hide " + name); }
-	public void Pause() { Calls.Add("Pause " + name); }
-	public void Resume() { Calls.Add("Resume " + name); }
+	public void Show() { Calls.Add("Show " + name); }
 }

@@ -11,9 +11,7 @@ namespace Parse
 {
 	public class ParseException : Exception
 	{
-		public enum ErrorCode { OtherCause = -1, ObjectNotFound = 101, UsernameMissing = 200, PasswordMissing = 201, UsernameTaken = 202 }
-		public ErrorCode Code { get; private set; }
-		public ParseException(ErrorCode code, string message) : base(message) { Code = code; }
+		public ParseException(string message) : base(message) { }
 	}
 
 	// The server's file. Every call reads it again, so each data folder is its own server.
@@ -124,7 +122,6 @@ namespace Parse
 		readonly Dictionary<string, object> data = new Dictionary<string, object>();
 		public string ClassName { get; private set; }
 		public string ObjectId { get; internal set; }
-		public DateTime? CreatedAt { get; internal set; }
 		public DateTime? UpdatedAt { get; internal set; }
 
 		public ParseObject(string className) { ClassName = className; }
@@ -141,7 +138,6 @@ namespace Parse
 		}
 
 		public bool ContainsKey(string key) { return data.ContainsKey(key); }
-		public IEnumerable<string> Keys { get { return data.Keys; } }
 
 		public T Get<T>(string key)
 		{
@@ -158,7 +154,6 @@ namespace Parse
 			ObjectId = id;
 			data.Clear();
 			foreach (KeyValuePair<string, JsonNode> kv in (JsonObject)rec["fields"]) data[kv.Key] = ParseServer.FromNode(kv.Value);
-			CreatedAt = DateTime.Parse((string)rec["createdAt"], CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind);
 			UpdatedAt = DateTime.Parse((string)rec["updatedAt"], CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind);
 		}
 
@@ -174,7 +169,6 @@ namespace Parse
 				if (ObjectId == null) ObjectId = ParseServer.NewId(cls);
 				rec = new JsonObject { ["fields"] = new JsonObject(), ["createdAt"] = ParseServer.ToNode(now) };
 				cls[ObjectId] = rec;
-				CreatedAt = now;
 			}
 			rec["updatedAt"] = ParseServer.ToNode(now);
 			JsonObject fields = (JsonObject)rec["fields"];
@@ -187,7 +181,7 @@ namespace Parse
 		public Task SaveAsync()
 		{
 			try { SaveNow(); return Task.CompletedTask; }
-			catch (Exception e) { return Task.FromException(e as ParseException ?? new ParseException(ParseException.ErrorCode.OtherCause, e.Message)); }
+			catch (Exception e) { return Task.FromException(e as ParseException ?? new ParseException(e.Message)); }
 		}
 
 		public static ParseQuery<ParseObject> GetQuery(string className) { return new ParseQuery<ParseObject>(className); }
@@ -203,12 +197,12 @@ namespace Parse
 			try
 			{
 				JsonObject rec = objectId == null ? null : ParseServer.Class(ParseServer.Load(), ClassName)[objectId] as JsonObject;
-				if (rec == null) return Task.FromException<T>(new ParseException(ParseException.ErrorCode.ObjectNotFound, "no results found for query"));
+				if (rec == null) return Task.FromException<T>(new ParseException("no results found for query"));
 				ParseObject o = ClassName == ParseServer.UserClass ? new ParseUser() : new ParseObject(ClassName);
 				o.Read(objectId, rec);
 				return Task.FromResult((T)o);
 			}
-			catch (Exception e) { return Task.FromException<T>(new ParseException(ParseException.ErrorCode.OtherCause, e.Message)); }
+			catch (Exception e) { return Task.FromException<T>(new ParseException(e.Message)); }
 		}
 	}
 
@@ -251,21 +245,19 @@ namespace Parse
 			ParseServer.Save(store);
 		}
 
-		public static void LogOut() { SetCurrent(null); }
-
 		public Task SignUpAsync()
 		{
 			try
 			{
-				if (string.IsNullOrEmpty(Username)) throw new ParseException(ParseException.ErrorCode.UsernameMissing, "Cannot sign up user with an empty name.");
-				if (string.IsNullOrEmpty(Password)) throw new ParseException(ParseException.ErrorCode.PasswordMissing, "Cannot sign up user with an empty password.");
+				if (string.IsNullOrEmpty(Username)) throw new ParseException("Cannot sign up user with an empty name.");
+				if (string.IsNullOrEmpty(Password)) throw new ParseException("Cannot sign up user with an empty password.");
 				if (ParseServer.Find(ParseServer.UserClass, "username", Username).Count > 0)
-					throw new ParseException(ParseException.ErrorCode.UsernameTaken, "username " + Username + " already taken");
+					throw new ParseException("username " + Username + " already taken");
 				SaveNow();
 				SetCurrent(ObjectId);
 				return Task.CompletedTask;
 			}
-			catch (Exception e) { return Task.FromException(e as ParseException ?? new ParseException(ParseException.ErrorCode.OtherCause, e.Message)); }
+			catch (Exception e) { return Task.FromException(e as ParseException ?? new ParseException(e.Message)); }
 		}
 
 		public static Task<ParseUser> LogInAsync(string username, string password)
@@ -277,14 +269,14 @@ namespace Parse
 				string id = ParseServer.Find(ParseServer.UserClass, "username", username).FirstOrDefault();
 				JsonObject rec = id == null ? null : users[id] as JsonObject;
 				if (rec == null || password == null || (string)rec["password"] != password)
-					return Task.FromException<ParseUser>(new ParseException(ParseException.ErrorCode.ObjectNotFound, "invalid login parameters"));
+					return Task.FromException<ParseUser>(new ParseException("invalid login parameters"));
 				ParseUser u = new ParseUser();
 				u.Read(id, rec);
 				u.Password = password;
 				SetCurrent(id);
 				return Task.FromResult(u);
 			}
-			catch (Exception e) { return Task.FromException<ParseUser>(new ParseException(ParseException.ErrorCode.OtherCause, e.Message)); }
+			catch (Exception e) { return Task.FromException<ParseUser>(new ParseException(e.Message)); }
 		}
 	}
 }

@@ -7,16 +7,10 @@ namespace Prime31
 {
 	public class P31Error
 	{
-		public string message;
-		public string domain;
-		public int code;
-		public override string ToString() { return message; }
 	}
 
 	public static class FacebookManager
 	{
-		public static event Action sessionOpenedEvent;
-		public static event Action<P31Error> loginFailedEvent;
 		public static event Action<string> dialogCompletedWithUrlEvent;
 		public static event Action<P31Error> dialogFailedEvent;
 
@@ -29,7 +23,6 @@ namespace Prime31
 		public static readonly List<string> Calls = new List<string>();
 
 		public static void init(bool printDebug) { Calls.Add("init"); }
-		public static void init() { init(false); }
 
 		public static void showDialog(string dialogType, Dictionary<string, string> parameters)
 		{

@@ -7,17 +7,7 @@ namespace Prime31
 {
 	public class GooglePurchase
 	{
-		public string packageName;
-		public string orderId;
 		public string productId;
-		public string developerPayload;
-		public string type = "inapp";
-		public long purchaseTime;
-		public int purchaseState;
-		public string purchaseToken;
-		public string signature;
-		public string originalJson;
-		public override string ToString() { return "GooglePurchase " + productId + " " + orderId; }
 	}
 
 	public static class GoogleIABManager
@@ -44,7 +34,6 @@ namespace Prime31
 		public static bool testPurchasePays = false;
 		// Every call, e.g. "init", "purchaseProduct jp.co.robot.puzzle8bit.000001".
 		public static readonly List<string> Calls = new List<string>();
-		static int orders;
 
 		public static void init(string publicKey)
 		{
@@ -61,33 +50,21 @@ namespace Prime31
 
 		public static void unbindService() { Calls.Add("unbindService"); }
 
-		public static void purchaseProduct(string sku) { purchaseProduct(sku, ""); }
-
-		public static void purchaseProduct(string sku, string developerPayload)
+		public static void purchaseProduct(string sku)
 		{
 			Calls.Add("purchaseProduct " + sku);
 			bool pays = testPurchasePays;
 			Engine.Post(() =>
 			{
 				if (!pays) { GoogleIABManager.PurchaseFailed("unpaid", 1); return; }
-				orders++;
-				GoogleIABManager.PurchaseSucceeded(new GooglePurchase
-				{
-					productId = sku,
-					orderId = "test-order-" + orders,
-					purchaseToken = "test-token-" + orders,
-					developerPayload = developerPayload,
-					purchaseTime = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds()
-				});
+				GoogleIABManager.PurchaseSucceeded(new GooglePurchase { productId = sku });
 			});
 		}
 
 		public static void consumeProduct(string sku)
 		{
 			Calls.Add("consumeProduct " + sku);
-			Engine.Post(() => GoogleIABManager.ConsumeSucceeded(new GooglePurchase { productId = sku, orderId = "consumed", purchaseToken = "consumed" }));
+			Engine.Post(() => GoogleIABManager.ConsumeSucceeded(new GooglePurchase { productId = sku }));
 		}
-
-		public static void queryInventory(string[] skus) { Calls.Add("queryInventory " + string.Join(",", skus)); }
 	}
 }

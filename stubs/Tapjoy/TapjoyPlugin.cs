@@ -24,8 +24,6 @@ public class TapjoyViewEvent
 		return e;
 	}
 
-	public int Count { get { return handlers.Count; } }
-
 	internal void Invoke(int viewType)
 	{
 		foreach (Delegate d in handlers.ToArray())
@@ -40,7 +38,7 @@ public class TapjoyViewEvent
 public static class TapjoyPlugin
 {
 	// View types as the int values of TapjoyViewType.
-	public const int OFFERWALL = 0, FULL_SCREEN_AD = 1, VIDEO_AD = 2;
+	public const int OFFERWALL = 0, FULL_SCREEN_AD = 1;
 	// Every call, e.g. "ShowOffers", "ShowFullScreenAd".
 	public static readonly List<string> Calls = new List<string>();
 	public static TapjoyViewEvent OnViewClosed { get; set; } = new TapjoyViewEvent();

@@ -8,7 +8,6 @@ namespace UnityEngine
 		internal string state;
 		public int nameHash;
 		public float normalizedTime;
-		public float length;
 
 		public bool IsName(string name)
 		{
@@ -17,7 +16,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum AnimatorUpdateMode { Normal, AnimatePhysics, UnscaledTime }
+	public enum AnimatorUpdateMode { Normal, UnscaledTime = 2 }
 
 	public class Animator : Behaviour
 	{
@@ -75,27 +74,11 @@ namespace UnityEngine
 			ended = false;
 		}
 
+		// As in the engine, playing the current state again does not restart it.
 		public void Play(string stateName)
 		{
-			Play(stateName, -1, float.NegativeInfinity);
-		}
-
-		public void Play(string stateName, int layer)
-		{
-			Play(stateName, layer, float.NegativeInfinity);
-		}
-
-		// As in the engine, playing the current state again without a time does not restart it.
-		public void Play(string stateName, int layer, float normalizedTime)
-		{
 			if (stateName != null && stateName.StartsWith("Base Layer.")) stateName = stateName.Substring(11);
-			if (float.IsNegativeInfinity(normalizedTime))
-			{
-				if (stateName != currentState) Enter(stateName, 0f);
-				return;
-			}
-			float len = Length(stateName);
-			Enter(stateName, float.IsInfinity(len) ? 0f : normalizedTime * len);
+			if (stateName != currentState) Enter(stateName, 0f);
 		}
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
@@ -105,8 +88,7 @@ namespace UnityEngine
 			{
 				state = currentState,
 				nameHash = currentState == null ? 0 : StringToHash("Base Layer." + currentState),
-				normalizedTime = float.IsInfinity(len) ? 0f : len > 0f ? elapsed / len : 1f,
-				length = len
+				normalizedTime = float.IsInfinity(len) ? 0f : len > 0f ? elapsed / len : 1f
 			};
 		}
 

@@ -8,8 +8,6 @@ namespace UnityEngine
 		// 0 means "no length known": a clip played on a source then plays until stopped.
 		public float length;
 
-		public AudioClip() { }
-
 		public AudioClip(string name)
 		{
 			this.name = name;
@@ -30,7 +28,6 @@ namespace UnityEngine
 		}
 		public float volume = 1f;
 		public bool loop;
-		public bool mute;
 
 		[System.NonSerialized] bool playing;
 		[System.NonSerialized] bool paused;
@@ -75,11 +72,6 @@ namespace UnityEngine
 		}
 
 		public void PlayOneShot(AudioClip clip)
-		{
-			PlayOneShot(clip, 1f);
-		}
-
-		public void PlayOneShot(AudioClip clip, float volumeScale)
 		{
 			if (clip == null) return;
 			Played.Add(clip.name);

@@ -31,12 +31,6 @@ namespace UnityEngine
 			Record("button " + (image != null ? image.name : "") + " " + position);
 			return Clicked(position);
 		}
-
-		public static bool Button(Rect position, string text)
-		{
-			Record("button " + text + " " + position);
-			return Clicked(position);
-		}
 	}
 
 	public static class GUILayout
@@ -51,22 +45,18 @@ namespace UnityEngine
 	public class GUIContent
 	{
 		public string text;
-		public GUIContent() { text = ""; }
 		public GUIContent(string text) { this.text = text ?? ""; }
 	}
 
-	public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
+	public enum FontStyle { Normal }
 
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+	public enum TextAnchor { MiddleCenter = 4 }
 
-	public enum TextWrapMode { Wrap, NoWrap }
+	public enum TextWrapMode { Wrap }
 
 	public class GUIStyle
 	{
 		public int fontSize;
-		public Font font;
-		public FontStyle fontStyle;
-		public TextAnchor alignment;
 
 		// A rough monospace measure: each character is 0.6 × the font size wide (13 when the size is 0, the default), one line tall.
 		public Vector2 CalcSize(GUIContent content)

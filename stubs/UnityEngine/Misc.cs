@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine 4.x API): Debug, attributes, KeyCode, platform and device info, assets (Sprite, Texture, Font, TextAsset, Material), renderers, TouchScreenKeyboard, WWW, Social, Android bridge.
+// Stand-in for the Unity engine (UnityEngine 4.x API): Debug, attributes, KeyCode, platform and device info, assets (Sprite, Texture, Font, TextAsset), renderers, TouchScreenKeyboard, WWW, Social, Android bridge.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -11,91 +11,55 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Console.WriteLine(Str(message)); }
-		public static void LogWarning(object message) { Console.WriteLine("Warning: " + Str(message)); }
 		public static void LogError(object message) { Console.WriteLine("Error: " + Str(message)); }
 		static string Str(object m) { return m == null ? "Null" : Convert.ToString(m, CultureInfo.InvariantCulture); }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
 	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
 	[AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
 	{
-		public Type m_Type0;
-		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-	}
-	[AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
-
-	public enum KeyCode
-	{
-		None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		Delete = 127, UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276, Home = 278, Menu = 319,
-		Mouse0 = 323, Mouse1 = 324,
+		public RequireComponent(Type requiredComponent) { }
 	}
 
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
+	public enum KeyCode { Escape = 27, Home = 278, Menu = 319 }
+
+	public enum RuntimePlatform { Android = 11 }
 
 	public static class SystemInfo
 	{
-		// The host may set these to play another device.
+		// The host may set this to play another device.
 		public static string deviceModel { get; set; } = "Android Phone";
-		public static string deviceUniqueIdentifier { get; set; } = "00000000000000000000000000000000";
-		public static string deviceName { get; set; } = "phone";
-		public static string operatingSystem { get; set; } = "Android OS 4.4.2 / API-19";
 	}
 
 	public class Sprite : Object
 	{
-		public Sprite() { }
 		public Sprite(string name) { this.name = name; }
 	}
 
 	public class Texture : Object
 	{
-		public Texture() { }
 		public Texture(string name) { this.name = name; }
-	}
-
-	public class Texture2D : Texture
-	{
-		public int width, height;
-		public Texture2D(int width, int height) { this.width = width; this.height = height; }
 	}
 
 	public class Font : Object
 	{
-		public Font() { }
 		public Font(string name) { this.name = name; }
-	}
-
-	public class Material : Object
-	{
-		public Color color = Color.white;
 	}
 
 	public class TextAsset : Object
 	{
 		readonly string _text;
-		readonly byte[] _bytes;
-		public TextAsset() : this("") { }
-		public TextAsset(string text) { _text = text ?? ""; _bytes = System.Text.Encoding.UTF8.GetBytes(_text); }
-		public TextAsset(byte[] bytes) { _bytes = bytes ?? new byte[0]; _text = System.Text.Encoding.UTF8.GetString(_bytes); }
+		public TextAsset(string text) { _text = text ?? ""; }
 		public string text { get { return _text; } }
-		public byte[] bytes { get { return _bytes; } }
 		public override string ToString() { return _text; }
 	}
 
 	public class Renderer : Component
 	{
 		public bool enabled { get; set; } = true;
-		public int sortingOrder { get; set; }
-		public string sortingLayerName { get; set; } = "Default";
 	}
 
 	public class SpriteRenderer : Renderer
@@ -104,7 +68,7 @@ namespace UnityEngine
 		public Color color { get; set; } = Color.white;
 	}
 
-	public enum TouchScreenKeyboardType { Default, ASCIICapable, NumbersAndPunctuation, URL, NumberPad, PhonePad, NamePhonePad, EmailAddress }
+	public enum TouchScreenKeyboardType { Default }
 
 	public class TouchScreenKeyboard
 	{
@@ -114,7 +78,6 @@ namespace UnityEngine
 		public string text { get; set; }
 		public bool active { get; set; }
 		public bool done { get; private set; }
-		public bool wasCanceled { get; private set; }
 
 		TouchScreenKeyboard(string text) { this.text = text ?? ""; active = true; }
 
@@ -134,16 +97,6 @@ namespace UnityEngine
 			Current.active = false;
 			return true;
 		}
-
-		// Host: close the open keyboard with cancel.
-		public static bool Cancel()
-		{
-			if (Current == null || !Current.active) return false;
-			Current.done = true;
-			Current.wasCanceled = true;
-			Current.active = false;
-			return true;
-		}
 	}
 
 	// Reads local files (paths or file:// URLs) at once; any other URL fails with an error (no network here).
@@ -151,16 +104,14 @@ namespace UnityEngine
 	{
 		public static readonly List<string> Requested = new List<string>();
 
-		public string url { get; private set; }
 		public string error { get; private set; }
-		public byte[] bytes { get; private set; }
+		byte[] bytes;
 		public bool isDone { get { return true; } }
 		public float progress { get { return 1f; } }
 		public string text { get { return bytes == null ? "" : System.Text.Encoding.UTF8.GetString(bytes); } }
 
 		public WWW(string url)
 		{
-			this.url = url;
 			Requested.Add(url);
 			string path = url;
 			if (path.StartsWith("file://", StringComparison.OrdinalIgnoreCase)) path = Uri.UnescapeDataString(path.Substring(7));
@@ -187,7 +138,7 @@ namespace UnityEngine
 	public delegate void AndroidJavaRunnable();
 
 	// Device bridge stand-in: records every call; returns default values (a new AndroidJavaObject for object results).
-	public class AndroidJavaObject : IDisposable
+	public class AndroidJavaObject
 	{
 		public static readonly List<string> Calls = new List<string>();
 
@@ -206,8 +157,6 @@ namespace UnityEngine
 		public void CallStatic(string methodName, params object[] args) { Invoke(methodName, true, args); }
 		public T CallStatic<T>(string methodName, params object[] args) { return Result<T>(Invoke(methodName, true, args)); }
 		public T GetStatic<T>(string fieldName) { Calls.Add(className + ".GetStatic " + fieldName); return Result<T>(className + "." + fieldName); }
-		public T Get<T>(string fieldName) { Calls.Add(className + ".Get " + fieldName); return Result<T>(className + "." + fieldName); }
-		public void Dispose() { }
 
 		string Invoke(string method, bool isStatic, object[] args)
 		{
@@ -253,9 +202,6 @@ namespace UnityEngine.SocialPlatforms
 	public interface ILocalUser
 	{
 		void Authenticate(Action<bool> callback);
-		bool authenticated { get; }
-		string userName { get; }
-		string id { get; }
 	}
 
 	public interface ISocialPlatform
@@ -272,13 +218,9 @@ namespace UnityEngine.SocialPlatforms
 	{
 		class User : ILocalUser
 		{
-			public bool authenticated { get; private set; }
-			public string userName { get { return "Local User"; } }
-			public string id { get { return "0"; } }
 			public void Authenticate(Action<bool> callback)
 			{
 				Social.Calls.Add("Authenticate");
-				authenticated = true;
 				if (callback != null) callback(true);
 			}
 		}

@@ -31,12 +31,6 @@ namespace UnityEngine
 		public Vector2 size = new Vector2(1f, 1f);
 		public Vector2 offset;
 
-		public Vector2 center
-		{
-			get { return offset; }
-			set { offset = value; }
-		}
-
 		public override Bounds bounds
 		{
 			get
@@ -52,13 +46,6 @@ namespace UnityEngine
 	public struct RaycastHit2D
 	{
 		public Collider2D collider;
-		public Vector2 point;
-		public float distance;
-
-		public Transform transform
-		{
-			get { return collider ? collider.transform : null; }
-		}
 
 		public static implicit operator bool(RaycastHit2D hit)
 		{
@@ -66,23 +53,18 @@ namespace UnityEngine
 		}
 	}
 
-	public enum ForceMode2D { Force, Impulse }
-
 	public static class Physics2D
 	{
-		public const int IgnoreRaycastLayer = 1 << 2;
-		public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-		public const int AllLayers = ~0;
-
 		// Overlap counts only with positive area: each side of the intersection longer than this.
 		internal const float Epsilon = 1e-4f;
 
-		static bool Usable(Collider2D c, int layerMask)
+		// Layer 2 is "Ignore Raycast".
+		static bool Usable(Collider2D c)
 		{
 			if (!c.EngineLive) return false;
 			int layer = c.gameObject.layer;
 			if (layer == 2) return false;
-			return ((1 << layer) & layerMask) != 0;
+			return ((1 << layer) & ~(1 << 2)) != 0;
 		}
 
 		// Nearer z wins; on a tie the later-created collider (Engine.All is in creation order).
@@ -93,31 +75,16 @@ namespace UnityEngine
 
 		public static Collider2D OverlapPoint(Vector2 point)
 		{
-			return OverlapPoint(point, DefaultRaycastLayers);
-		}
-
-		public static Collider2D OverlapPoint(Vector2 point, int layerMask)
-		{
 			Collider2D best = null;
 			foreach (Collider2D c in Engine.All<Collider2D>())
 			{
-				if (Usable(c, layerMask) && c.OverlapPoint(point) && Better(c, best))
+				if (Usable(c) && c.OverlapPoint(point) && Better(c, best))
 					best = c;
 			}
 			return best;
 		}
 
 		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction)
-		{
-			return Raycast(origin, direction, float.PositiveInfinity, DefaultRaycastLayers);
-		}
-
-		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance)
-		{
-			return Raycast(origin, direction, distance, DefaultRaycastLayers);
-		}
-
-		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
 		{
 			RaycastHit2D hit = new RaycastHit2D();
 			float len = (float)Math.Sqrt(direction.x * direction.x + direction.y * direction.y);
@@ -126,21 +93,15 @@ namespace UnityEngine
 			float bestT = float.PositiveInfinity;
 			foreach (Collider2D c in Engine.All<Collider2D>())
 			{
-				if (!Usable(c, layerMask)) continue;
+				if (!Usable(c)) continue;
 				float t;
 				if (c.OverlapPoint(origin)) t = 0f;
 				else if (len == 0f || !Slab(c.bounds, origin, dx, dy, out t)) continue;
-				if (t > distance) continue;
 				if (t < bestT || (t == bestT && Better(c, hit.collider)))
 				{
 					bestT = t;
 					hit.collider = c;
 				}
-			}
-			if (hit.collider != null)
-			{
-				hit.distance = bestT;
-				hit.point = new Vector2(origin.x + dx * bestT, origin.y + dy * bestT);
 			}
 			return hit;
 		}
@@ -249,21 +210,15 @@ namespace UnityEngine
 	{
 		public Vector2 velocity;
 		public float gravityScale = 1f;
-		public float mass = 1f;
 		public bool isKinematic;
 		public bool fixedAngle;
 
 		const float Step = 1f / 60f;
 
+		// A force over one step, on a mass of 1.
 		public void AddForce(Vector2 force)
 		{
-			AddForce(force, ForceMode2D.Force);
-		}
-
-		public void AddForce(Vector2 force, ForceMode2D mode)
-		{
-			float k = (mode == ForceMode2D.Force ? Step : 1f) / (mass > 0f ? mass : 1f);
-			velocity = new Vector2(velocity.x + force.x * k, velocity.y + force.y * k);
+			velocity = new Vector2(velocity.x + force.x * Step, velocity.y + force.y * Step);
 		}
 
 		bool Under(Transform t)

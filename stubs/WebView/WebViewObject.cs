@@ -1,4 +1,4 @@
-// Stand-in for the WebView plug-in (WebViewObject): keeps the page address, margins and visibility for the host to show.
+// Stand-in for the WebView plug-in (WebViewObject): keeps the page address and visibility for the host to show.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -9,12 +9,9 @@ public class WebViewObject : MonoBehaviour
 	public static readonly List<string> Loaded = new List<string>();
 	public string Url;
 	public bool Visible;
-	public int[] Margins = new int[4];
-	Action<string> callback;
 
-	public void Init(Action<string> cb) { callback = cb; }
+	public void Init(Action<string> cb) { }
 	public void LoadURL(string url) { Url = url; Loaded.Add(url); }
 	public void SetVisibility(bool v) { Visible = v; }
-	public void SetMargins(int left, int top, int right, int bottom) { Margins = new[] { left, top, right, bottom }; }
-	public void EvaluateJS(string js) { }
+	public void SetMargins(int left, int top, int right, int bottom) { }
 }

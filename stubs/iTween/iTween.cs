@@ -6,15 +6,7 @@ using UnityEngine;
 
 public class iTween : MonoBehaviour
 {
-	public enum EaseType
-	{
-		easeInQuad, easeOutQuad, easeInOutQuad, easeInCubic, easeOutCubic, easeInOutCubic,
-		easeInQuart, easeOutQuart, easeInOutQuart, easeInQuint, easeOutQuint, easeInOutQuint,
-		easeInSine, easeOutSine, easeInOutSine, easeInExpo, easeOutExpo, easeInOutExpo,
-		easeInCirc, easeOutCirc, easeInOutCirc, linear, spring,
-		easeInBounce, easeOutBounce, easeInOutBounce, easeInBack, easeOutBack, easeInOutBack,
-		easeInElastic, easeOutElastic, easeInOutElastic, punch
-	}
+	public enum EaseType { easeInQuad, easeInCubic, linear }
 
 	// What the tween does: "moveto", "moveby" or "scaleto"; its arguments.
 	public string method;
@@ -22,8 +14,7 @@ public class iTween : MonoBehaviour
 	float elapsed;
 	bool started;
 	bool done;
-	float duration = 1f, delay;
-	bool isLocal;
+	float duration = 1f;
 	EaseType ease = EaseType.linear;
 	Vector3[] points;
 
@@ -56,14 +47,7 @@ public class iTween : MonoBehaviour
 		t.method = method;
 		t.args = args ?? new Hashtable();
 		if (t.args.ContainsKey("time")) t.duration = Num(t.args["time"]);
-		if (t.args.ContainsKey("delay")) t.delay = Num(t.args["delay"]);
-		if (t.args.ContainsKey("islocal")) t.isLocal = (bool)t.args["islocal"];
-		if (t.args.ContainsKey("easetype"))
-		{
-			object e = t.args["easetype"];
-			if (e is EaseType) t.ease = (EaseType)e;
-			else Enum.TryParse(e.ToString(), out t.ease);
-		}
+		if (t.args.ContainsKey("easetype")) t.ease = (EaseType)t.args["easetype"];
 	}
 
 	static float Num(object o) { return Convert.ToSingle(o, CultureInfo.InvariantCulture); }
@@ -73,20 +57,13 @@ public class iTween : MonoBehaviour
 		get
 		{
 			if (method == "scaleto") return transform.localScale;
-			return isLocal ? transform.localPosition : transform.position;
+			return transform.position;
 		}
 		set
 		{
 			if (method == "scaleto") transform.localScale = value;
-			else if (isLocal) transform.localPosition = value;
 			else transform.position = value;
 		}
-	}
-
-	static Vector3 Point(object o)
-	{
-		if (o is Transform) return ((Transform)o).position;
-		return (Vector3)o;
 	}
 
 	void Begin()
@@ -94,7 +71,7 @@ public class iTween : MonoBehaviour
 		Vector3 from = Current;
 		Vector3 to = from;
 		string key = method == "scaleto" ? "scale" : "position";
-		if (args.ContainsKey("path") || (args.ContainsKey(key) && args[key] is Vector3[]))
+		if (args.ContainsKey("path") || args.ContainsKey(key))
 		{
 			Vector3[] path = (Vector3[])(args.ContainsKey("path") ? args["path"] : args[key]);
 			points = new Vector3[path.Length + 1];
@@ -104,21 +81,13 @@ public class iTween : MonoBehaviour
 		}
 		if (method == "moveby")
 		{
-			if (args.ContainsKey("amount")) to = from + (Vector3)args["amount"];
 			if (args.ContainsKey("x")) to.x = from.x + Num(args["x"]);
 			if (args.ContainsKey("y")) to.y = from.y + Num(args["y"]);
-			if (args.ContainsKey("z")) to.z = from.z + Num(args["z"]);
 		}
 		else
 		{
-			if (args.ContainsKey(key))
-			{
-				object v = args[key];
-				to = (method == "scaleto" && v is Transform) ? ((Transform)v).localScale : Point(v);
-			}
 			if (args.ContainsKey("x")) to.x = Num(args["x"]);
 			if (args.ContainsKey("y")) to.y = Num(args["y"]);
-			if (args.ContainsKey("z")) to.z = Num(args["z"]);
 		}
 		points = new Vector3[] { from, to };
 	}
@@ -148,13 +117,7 @@ public class iTween : MonoBehaviour
 		switch (e)
 		{
 			case EaseType.easeInQuad: return t * t;
-			case EaseType.easeOutQuad: return t * (2 - t);
-			case EaseType.easeInOutQuad: return t < 0.5f ? 2 * t * t : 1 - 2 * (1 - t) * (1 - t);
 			case EaseType.easeInCubic: return t * t * t;
-			case EaseType.easeOutCubic: { float u = 1 - t; return 1 - u * u * u; }
-			case EaseType.easeInOutCubic: return t < 0.5f ? 4 * t * t * t : 1 - 4 * (1 - t) * (1 - t) * (1 - t);
-			case EaseType.easeInSine: return 1 - (float)Math.Cos(t * Math.PI / 2);
-			case EaseType.easeOutSine: return (float)Math.Sin(t * Math.PI / 2);
 			default: return t;
 		}
 	}
@@ -163,9 +126,8 @@ public class iTween : MonoBehaviour
 	{
 		if (done) return;
 		elapsed += Time.deltaTime;
-		if (elapsed < delay) return;
 		if (!started) { started = true; Begin(); }
-		float t = duration > 0 ? Mathf.Clamp01((elapsed - delay) / duration) : 1f;
+		float t = duration > 0 ? Mathf.Clamp01(elapsed / duration) : 1f;
 		Current = At(Ease(ease, t));
 		if (t >= 1f) Finish(true);
 	}

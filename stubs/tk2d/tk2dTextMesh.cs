@@ -1,9 +1,7 @@
-// Stand-in for the 2D Toolkit plug-in (tk2d): a text mesh that only keeps its text and color.
+// Stand-in for the 2D Toolkit plug-in (tk2d): a text mesh that only keeps its text.
 using UnityEngine;
 
 public class tk2dTextMesh : MonoBehaviour
 {
 	public string text = "";
-	public Color color = Color.white;
-	public void Commit() { }
 }
