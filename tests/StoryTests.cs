@@ -70,7 +70,7 @@ public class StoryTests
 		AsyncOperation load = Pending();
 		Play.Do("frames 150");
 		Assert.True(load.allowSceneActivation && load.isDone);
-		Assert.Equal(Engine.HasScene("game") ? "game" : "loading", Application.loadedLevelName);
+		Assert.Equal("game", Application.loadedLevelName);
 	}
 
 	[Theory]

@@ -20,11 +20,7 @@ public static partial class Scenes
 
 	static void Scene_game()
 	{
-		BattleParts b = Battle();
-		Components(b);
-		game g = b.game;
-		GameSettings gs = b.settings;
-		BoardPrinter = () => g ? BattleBoard(g, gs) : "no board in this scene\n";
+		Components(Battle());
 	}
 
 	// The loose components that the battle scene holds (Loose.cs).
@@ -256,6 +252,9 @@ public static partial class Scenes
 			"SkillGuide", b.skillGuide);
 		Set(Add<FbController>(fbObj), "gameData", settings, "pointString", b.chest.transform.Find("pointString").gameObject,
 			"Rewards", RewardsBoard(b.bord));
+		game g = b.game;
+		GameSettings gs = b.settings;
+		BoardPrinter = () => g ? BattleBoard(g, gs) : "no board in this scene\n";
 		return b;
 	}
 

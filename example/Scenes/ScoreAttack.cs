@@ -8,8 +8,6 @@ public static partial class Scenes
 	{
 		BattleParts b = Battle(true);
 		game g = b.game;
-		GameSettings gs = b.settings;
-		BoardPrinter = () => g ? BattleBoard(g, gs) : "no board in this scene\n";
 		Button("toRetry", b.pause, 0, -2.5f);
 		Button("toRanking", b.pause, 0, -3.5f);
 

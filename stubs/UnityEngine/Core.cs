@@ -440,7 +440,6 @@ namespace UnityEngine
 
 		public static IEnumerable<GameObject> Objects { get { return objects.Where(g => g.activeInHierarchy).ToList(); } }
 		public static void RegisterScene(string name, Action build) { scenes[name] = build; }
-		public static bool HasScene(string name) { return scenes.ContainsKey(name); }
 
 		public static void Reset()
 		{
