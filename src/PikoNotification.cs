@@ -129,6 +129,7 @@ public class PikoNotification : MonoBehaviour
             if (Input.GetKey (KeyCode.Escape) || Input.GetKey (KeyCode.Menu) || Input.GetKey (KeyCode.Home)) {
                 loadPoupGF();
                 if (Application.loadedLevelName != "title"){
+                    Time.timeScale = 1;
                     Application.LoadLevel("title");
                 }
                 GameObject gameObject = GameObject.Find("GameObject");

@@ -385,6 +385,7 @@ public class checkTakarabako : MonoBehaviour {
 					}
 					else if (hitObject.name == "takarabako" 
 					         && isPressed != true
+					         && opend[setNum(hitObject)] != 1
 					         && Input.GetMouseButtonDown (0)) {
 						bakuha.play("openTresure");
 						Vector2 objPos = hitObject.transform.position;

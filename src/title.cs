@@ -525,6 +525,7 @@ public class title : MonoBehaviour
             LoadFailed = "failed";
             DialogManager.Instance.ShowSubmitDialog("Network Error!", "インターネットに繋がる場所でプレイしてね！", result =>
             {
+                LoadFailed = string.Empty;
                 InitAction();
             });
             return;

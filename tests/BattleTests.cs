@@ -148,6 +148,17 @@ public class BattleTests
 	}
 
 	[Fact]
+	public void AnOwnedBoxTapChangesNothingAndAnotherBoxStillLeadsOn()
+	{
+		Win("currentStageNumber", 20, "chara1i14", 1);
+		Play.Do("tap takarabako", "frames 60");
+		Assert.False(Active("nextBtn"));
+		Vector3 p = Engine.Objects.First(g => g.tag == "takara02").transform.position;
+		Play.Do(string.Format(CultureInfo.InvariantCulture, "tapat {0} {1}", p.x, p.y), "frames 60", "tap nextBtn", "frames 20");
+		Assert.Equal("ending", Application.loadedLevelName);
+	}
+
+	[Fact]
 	public void PauseMenuResumesSetsSoundCopiesTheIdAndLeavesToTitle()
 	{
 		Battle(true);
@@ -207,5 +218,14 @@ public class BattleTests
 		Assert.Equal("title", Application.loadedLevelName);
 		Assert.Equal(1, Pref("saveDataExist"));
 		Assert.Contains(AndroidJavaObject.Calls, c => c.Contains("loadPopupAd"));
+	}
+
+	[Fact]
+	public void BackKeyWithThePauseMenuOpenLetsTimeRunAgain()
+	{
+		Battle(true);
+		Play.Do("tap open", "key Escape", "frames 2");
+		Assert.Equal("title", Application.loadedLevelName);
+		Assert.Equal(1, Time.timeScale);
 	}
 }

@@ -132,6 +132,19 @@ public class TitleTests
 	}
 
 	[Fact]
+	public void NetworkErrorOnAFirstStartRetriesIntoASignUp()
+	{
+		Play.Fresh();
+		Directory.CreateDirectory(ParseServer.FilePath);
+		Launch(false);
+		Assert.Equal("Network Error!", DialogManager.Open.Title);
+		Directory.Delete(ParseServer.FilePath);
+		Play.Do("dialog yes", "frames 10");
+		Assert.Equal("user:" + Pref("keyObjectId"), Pref("userName"));
+		Assert.Null(Play.Find("LoadingBoard"));
+	}
+
+	[Fact]
 	public void DailyBonusOnlyAfterTheTutorialAndOncePerJstDay()
 	{
 		Launch(true); Launch(false); Launch(false);
