@@ -40,13 +40,22 @@ public static partial class Scenes
 		return box;
 	}
 
+	static GameObject BtArt(string name, GameObject parent, float x = 0, float y = 0) { GameObject go = Obj(name, parent, x, y); Sprite(go, name); return go; }
+
+	// A tappable art: a box and a blank sprite; the tag defaults to the name.
+	static GameObject BtKey(string name, GameObject parent, float x, float y, string tag = null)
+	{
+		GameObject go = BtArt(name, parent, x, y);
+		go.tag = tag ?? name;
+		Box(go);
+		return go;
+	}
+
 	// A button: a box collider and the pressed/released animator states that LongButtonAnim plays;
 	// the release stays once ended, and buttons animate in unscaled time, so they work on paused boards too.
 	static GameObject Button(string name, GameObject parent = null, float x = 0, float y = 0, string tag = null)
 	{
-		GameObject go = Obj(name, parent, x, y, tag ?? name);
-		Box(go);
-		Sprite(go, name);
+		GameObject go = BtKey(name, parent, x, y, tag);
 		Anim(go, "idle", "push/0.1", "release/0.2").updateMode = AnimatorUpdateMode.UnscaledTime;
 		go.AddComponent<LongButtonAnim>();
 		return go;

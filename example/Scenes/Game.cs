@@ -66,7 +66,7 @@ public static partial class Scenes
 			Add<Explosion>(go);
 			return go;
 		});
-		Prefab("Prefabs/miyaLight", () => { GameObject go = Obj("miyaLight"); Sprite(go, "miyaLight"); Add<SelfDestroy>(go); return go; });
+		Prefab("Prefabs/miyaLight", () => { GameObject go = BtArt("miyaLight", null); Add<SelfDestroy>(go); return go; });
 		Prefab("Prefabs/burstNumber", () =>
 		{
 			GameObject go = Obj("burstNumber");
@@ -333,17 +333,6 @@ public static partial class Scenes
 			Box(pile, 0.3f, 0.3f, true);
 			Set(Add<Pile>(pile), "owner", ball);
 		}
-	}
-
-	static GameObject BtArt(string name, GameObject parent, float x = 0, float y = 0) { GameObject go = Obj(name, parent, x, y); Sprite(go, name); return go; }
-
-	// A tappable art: a box and a blank sprite; the tag defaults to the name.
-	static GameObject BtKey(string name, GameObject parent, float x, float y, string tag = null)
-	{
-		GameObject go = BtArt(name, parent, x, y);
-		go.tag = tag ?? name;
-		Box(go);
-		return go;
 	}
 
 	// Every clip field gets a clip named after it; every clip array gets eight.

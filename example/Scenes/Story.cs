@@ -137,13 +137,8 @@ public static partial class Scenes
 			"nakamiObj", nakamiObj, "ase", Off(Chara("ase", nakamiObj, 0.5f, 0.5f)), "credit", credit, "robot", robot);
 	}
 
-	// A character: a sprite at (x, y) under parent.
-	static GameObject Chara(string name, GameObject parent, float x, float y = -2)
-	{
-		GameObject go = Obj(name, parent, x, y);
-		Sprite(go, name);
-		return go;
-	}
+	// A character: a sprite at (x, y) under parent, on the ground line unless y says otherwise.
+	static GameObject Chara(string name, GameObject parent, float x, float y = -2) { return BtArt(name, parent, x, y); }
 
 	// The se object: bakuhaSE with the clips the scene plays (attackSounds: five of them).
 	static GameObject Se(params string[] clips)
