@@ -302,7 +302,7 @@ public static partial class Scenes
 		return end;
 	}
 
-	// A reward message board (first clear, sharing) with its close button.
+	// A reward message board (first clear, sharing, the title's daily bonus and present) with its close button.
 	static GameObject RewardsBoard(GameObject parent)
 	{
 		GameObject rewards = Off(Obj("Rewards", parent));

@@ -14,12 +14,8 @@ public static partial class Scenes
 		modal.transform.localPosition = new Vector3(0, 0, -1);
 		Box(modal, 6, 10);
 		Set(Add<closeModal>(go), "alert", alert, "title", go);
-		GameObject rewards = Off(Obj("Rewards"));
-		GameObject present = Off(BtArt("presentTitle", rewards));
-		Set(Add<Rewards>(rewards), "rewardTitle", BtArt("rewardTitle", rewards), "presentTitle", present);
-		Text(Obj("rewardMessage", rewards));
-		BtKey("close", rewards, 2, 3);
-		BtKey("yoyakuPresent", present, 0, -3);
+		GameObject rewards = RewardsBoard(null);
+		BtKey("yoyakuPresent", rewards.transform.Find("presentTitle").gameObject, 0, -5);
 		GameObject credit = Off(Obj("credit_board"));
 		BtKey("closeCredit", credit, 2, 3);
 		BtKey("web_btn_syrorix", credit, -1, 0);
