@@ -13,7 +13,7 @@ public static partial class Scenes
 		Add<Camera>(cam).orthographicSize = 1;
 		Add<UICamera>(cam);
 		Resources.sheets["monsters"] = Enumerable.Range(1, 20).Select(i => Blank(i.ToString())).ToArray();
-		Sprite(Obj("star", cam, 5, 5), "star");
+		BtArt("star", cam, 5, 5);
 		GameObject[] monsters = new GameObject[20];
 		for (int i = 0; i < 20; i++)
 		{
@@ -88,9 +88,8 @@ public static partial class Scenes
 			Anim(Chara("chara", chars[i], 0, 0), "idle");
 			if (i > 2 && i != 7) Off(chars[i]);
 		}
-		GameObject unlock = Obj("unlock", null, 0, 1);
+		GameObject unlock = BtArt("unlock", null, 0, 1);
 		unlock.transform.localScale = new Vector3(0, 0, 1);
-		Sprite(unlock, "unlock");
 		Button("title", unlock, 0, -1);
 		Set(Add<ToStage3>(Obj("toStage3")), "characters", chars, "unlock", unlock, "seObject", Se("win", "dispTresure"),
 			"nakama", Off(Chara("nakama", null, 0, 3)), "nextButton", Off(Button("next", null, 0, -3.5f, "toGame")));
