@@ -370,11 +370,8 @@ namespace UnityEngine
 	{
 		public static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
 		public static readonly Dictionary<string, Object[]> sheets = new Dictionary<string, Object[]>();
-		public static void Register(string path, Object asset)
-		{
-			if (asset is GameObject go) Engine.MakeAsset(go);
-			assets[path] = asset;
-		}
+		// A prefab is registered as Engine.Prefab made it: already an asset, outside the scene.
+		public static void Register(string path, Object asset) { assets[path] = asset; }
 		public static Object Load(string path)
 		{
 			if (assets.TryGetValue(path, out Object o)) return o;
@@ -583,13 +580,6 @@ namespace UnityEngine
 				return go;
 			}
 			finally { building--; }
-		}
-
-		internal static void MakeAsset(GameObject go)
-		{
-			go.isAsset = true;
-			objects.Remove(go);
-			foreach (Transform c in go.transform.children) MakeAsset(c.gameObject);
 		}
 
 		static void WakeAll(List<GameObject> made)
