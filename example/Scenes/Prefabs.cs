@@ -12,7 +12,7 @@ public static partial class Scenes
 			GameObject se = Obj("SE", root);
 			Add<AudioSource>(se);
 			GameObject bgm = Obj("BGM", root);
-			Add<AudioSource>(bgm).loop = true;
+			Add<AudioSource>(bgm);
 			Set(Add<BgmController>(bgm), "mainThema", Clip("mainThema"), "puzzle", Clip("puzzle"), "lastBattle", Clip("lastBattle"), "winBgm", Clip("winBgm"));
 			Set(Add<SoundController>(root), "SEObj", se, "BGMObj", bgm, "tapClip", Clip("tapClip"), "clickClip", Clip("clickClip"));
 			return root;

@@ -35,10 +35,8 @@ namespace UnityEngine
 
 	public static class GUILayout
 	{
-		static readonly Stack<Rect> areas = new Stack<Rect>();
-
-		public static void BeginArea(Rect screenRect) { areas.Push(screenRect); }
-		public static void EndArea() { if (areas.Count > 0) areas.Pop(); }
+		public static void BeginArea(Rect screenRect) { }
+		public static void EndArea() { }
 		public static void Label(string text, GUIStyle style) { GUI.Record("label " + text); }
 	}
 

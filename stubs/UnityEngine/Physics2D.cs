@@ -59,13 +59,7 @@ namespace UnityEngine
 		internal const float Epsilon = 1e-4f;
 
 		// Layer 2 is "Ignore Raycast".
-		static bool Usable(Collider2D c)
-		{
-			if (!c.EngineLive) return false;
-			int layer = c.gameObject.layer;
-			if (layer == 2) return false;
-			return ((1 << layer) & ~(1 << 2)) != 0;
-		}
+		static bool Usable(Collider2D c) { return c.EngineLive && c.gameObject.layer != 2; }
 
 		// Nearer z wins; on a tie the later-created collider (Engine.All is in creation order).
 		static bool Better(Collider2D c, Collider2D best)
