@@ -126,7 +126,7 @@ public class PikoNotification : MonoBehaviour
     void Update ()
     {
         if (Application.platform == RuntimePlatform.Android) {
-            if (Input.GetKey (KeyCode.Escape) || Input.GetKey (KeyCode.Menu) || Input.GetKey (KeyCode.Home)) {
+            if (Input.GetKeyDown (KeyCode.Escape) || Input.GetKeyDown (KeyCode.Menu) || Input.GetKeyDown (KeyCode.Home)) {
                 loadPoupGF();
                 if (Application.loadedLevelName != "title"){
                     Time.timeScale = 1;
@@ -143,6 +143,8 @@ public class PikoNotification : MonoBehaviour
                 if(sceneName != string.Empty && sceneName != "title" && Application.loadedLevelName == "title"){
                     sceneName = "title";
                     loadPoupGF();
+                }else{
+                    sceneName = Application.loadedLevelName;
                 }
             }
         }

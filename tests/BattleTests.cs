@@ -182,6 +182,7 @@ public class BattleTests
 		Play.Do("dialog yes", "tap close", "tap open", "tap title", "frames 15");
 		Assert.Equal("title", Application.loadedLevelName);
 		Assert.Equal(1, Pref("saveDataExist"));
+		Assert.Single(AndroidJavaObject.Calls, c => c.Contains("loadPopupAd"));
 	}
 
 	[Fact]
@@ -218,6 +219,12 @@ public class BattleTests
 		Assert.Equal("title", Application.loadedLevelName);
 		Assert.Equal(1, Pref("saveDataExist"));
 		Assert.Contains(AndroidJavaObject.Calls, c => c.Contains("loadPopupAd"));
+		// A back key held for several frames asks for the popup once.
+		int popups = AndroidJavaObject.Calls.Count(c => c.Contains("loadPopupAd"));
+		Input.keys.Add(KeyCode.Escape);
+		Play.Do("frames 3");
+		Input.keys.Clear();
+		Assert.Equal(popups + 1, AndroidJavaObject.Calls.Count(c => c.Contains("loadPopupAd")));
 	}
 
 	[Fact]

@@ -321,6 +321,9 @@ namespace UnityEngine
 		public static bool GetMouseButtonDown(int button) { return button == 0 && mouseDown; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && mouseUp; }
 		public static bool GetKey(KeyCode key) { return keys.Contains(key); }
+		// Down only in the first frame of a hold: lastFrame holds the keys of the frame before.
+		internal static readonly HashSet<KeyCode> lastFrame = new HashSet<KeyCode>();
+		public static bool GetKeyDown(KeyCode key) { return keys.Contains(key) && !lastFrame.Contains(key); }
 	}
 
 	public class Camera : Behaviour
@@ -445,7 +448,7 @@ namespace UnityEngine
 			Resources.assets.Clear(); Resources.sheets.Clear();
 			Application.OpenedUrls.Clear(); Application.loadedLevelName = ""; Application.quitRequested = false;
 			Time.time = 0; Time.frameCount = 0; Time.timeScale = 1;
-			Input.mouseDown = Input.mouseUp = false; Input.keys.Clear();
+			Input.mouseDown = Input.mouseUp = false; Input.keys.Clear(); Input.lastFrame.Clear();
 			pendingLevel = null; mouseTarget = null; building = 0;
 			scheduler.queue.Clear(); Errors.Clear();
 			Physics2D.EngineReset(); AudioSource.Played.Clear();
@@ -481,6 +484,8 @@ namespace UnityEngine
 		{
 			for (int i = 0; i < 1000 && scheduler.queue.Count > 0; i++) scheduler.RunOne();
 			Run(Frame);
+			Input.lastFrame.Clear();
+			Input.lastFrame.UnionWith(Input.keys);
 			Time.time += Time.deltaTime;
 			Time.frameCount++;
 		}
