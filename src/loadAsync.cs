@@ -100,6 +100,7 @@ public class loadAsync : MonoBehaviour {
 				logedIn = true;
 				userObjectId = user.ObjectId;
 				PlayerPrefs.SetString("userObjectId", userObjectId);
+				PlayerPrefs.SetString("keyObjectId", keyObjectId);
 				PlayerPrefs.SetString("userPass", keyObjectId);
 				PlayerPrefs.SetString("userName", "user:" + userPass);
 				PlayerPrefs.Save ();

@@ -408,7 +408,7 @@ public class title : MonoBehaviour
                 isLoading = false;
                 LoadFailed = string.Empty;
 
-                string updTime = candy.UpdatedAt.ToString();
+                string updTime = candy.UpdatedAt.Value.ToString("MM/dd/yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
 
                 DateTime updDatetime = getDateTime(updTime);
                 Debug.Log("TIMESTAMP " + updDatetime.ToUniversalTime());
@@ -482,8 +482,8 @@ public class title : MonoBehaviour
 
                 print("success:Candy");
                 isLoading = false;
-                powerCandyIdTmp = powerCandies.ObjectId;
-                powerCandyId = powerCandyIdTmp;
+                powerCandyId = powerCandies.ObjectId;
+                powerCandyIdTmp = powerCandyId;
                 LoadFailed = string.Empty;
             }
         });
@@ -821,11 +821,11 @@ public class title : MonoBehaviour
                             kiyakuOk = 2;
                         }
                         guiFlg = false;
-                        Destroy(webViewObject);
+                        Destroy(webViewObject.gameObject);
                         LoadingBoard.SetActive(false);
                     });
             }else{
-                Destroy(webViewObject);
+                Destroy(webViewObject.gameObject);
                 LoadingBoard.SetActive(false);
                 guiFlg = false;
             }

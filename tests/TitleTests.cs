@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using GooglePlayGames;
 using Parse;
@@ -109,6 +110,10 @@ public class TitleTests
 		Play.Do("release toList");
 		Assert.Equal("enemyList", Application.loadedLevelName);
 		Assert.NotNull(Play.Find("SoundController"));
+		// A later launch logs in with the saved account and makes no new one.
+		Play.Start("top", fresh: false);
+		Play.Do("frames 5");
+		Assert.Single(ParseServer.Find("Accounts", null, null));
 	}
 
 	[Fact]
@@ -151,7 +156,13 @@ public class TitleTests
 		Assert.Equal(0, PlayerPrefs.GetInt("dairyRewards"));
 		Launch(false, "totorialFlg", 1, "dairyRewards", int.Parse(JstToday));
 		Assert.Equal(0, Gem);
-		Launch(false, "dairyRewards", int.Parse(JstToday) - 1);
+		// A device whose dates read year first with a 12-hour clock.
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = (CultureInfo)culture.Clone();
+		CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern = "yyyy/MM/dd";
+		CultureInfo.CurrentCulture.DateTimeFormat.LongTimePattern = "h:mm:ss tt";
+		try { Launch(false, "dairyRewards", int.Parse(JstToday) - 1); }
+		finally { CultureInfo.CurrentCulture = culture; }
 		Assert.Equal(5, Gem);
 		Assert.Equal(JstToday, PlayerPrefs.GetInt("dairyRewards").ToString());
 	}
