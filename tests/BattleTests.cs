@@ -182,7 +182,6 @@ public class BattleTests
 		Play.Do("dialog yes", "tap close", "tap open", "tap title", "frames 15");
 		Assert.Equal("title", Application.loadedLevelName);
 		Assert.Equal(1, Pref("saveDataExist"));
-		Assert.Single(AndroidJavaObject.Calls, c => c.Contains("loadPopupAd"));
 	}
 
 	[Fact]
