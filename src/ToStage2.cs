@@ -323,7 +323,9 @@ public class ToStage2 : MonoBehaviour {
 						sc.playSe("tap");
 					}
 				} else if (Input.GetMouseButtonUp(0) && currentObj.tag == "toGame") {
-					buttonAnim.endAction();
+					if (buttonAnim != null) {
+						buttonAnim.endAction();
+					}
 					PlayerPrefs.SetInt("shownOpening",2);
 					PlayerPrefs.Save();
 					Application.LoadLevel( "enemyList" );

@@ -169,7 +169,9 @@ public class ToStage3 : MonoBehaviour {
 						sc.playSe("tap");
 					}
 				} else if (Input.GetMouseButtonUp(0)) {
-					buttonAnim.endAction();
+					if (buttonAnim != null) {
+						buttonAnim.endAction();
+					}
 					// In state 6 the first release reveals unlock instead of leaving. Later
 					// releases leave: "title" goes there with no ad, anything else goes to
 					// enemyList.

@@ -209,7 +209,6 @@ public class checkTakarabako : MonoBehaviour {
 		}else if(piece.tag == "takara02"){
 			num = 2;
 		}
-		selectedNum = num;
 		return num;
 	}
 	
@@ -395,7 +394,7 @@ public class checkTakarabako : MonoBehaviour {
 						forcusPos.y = objPos.y;
 						forcus.transform.position = forcusPos;
 						
-						setNum(hitObject);
+						selectedNum = setNum(hitObject);
 						opendImage[selectedNum].SetActive(true);
 						forcus.SetActive(true);
 						forcusAnim.Play("focusAnim");
@@ -482,9 +481,11 @@ public class checkTakarabako : MonoBehaviour {
 							bakuha.play("openTresure");
 							
 						}else{
-							// buttonAnim is set only by a press on toGame, so the release depends
-							// on an earlier press.
-							buttonAnim.endAction();
+							// buttonAnim is set only by a press on toGame; a release with no
+							// earlier press there still leads on.
+							if(buttonAnim != null){
+								buttonAnim.endAction();
+							}
 							int opening = PlayerPrefs.GetInt("shownOpening");
 							// Story scenes are chosen by the stage index together with the
 							// shownOpening progress value. Otherwise the game returns to the stage

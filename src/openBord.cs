@@ -265,7 +265,7 @@ public class openBord : MonoBehaviour {
 		if (Input.GetMouseButtonUp (0)) {
 			// A long-button press ends through its own animation. Only the burst button needs its
 			// animator reset by hand.
-			if(buttonAnim != null){
+			if(buttonAnim != null && pressedTag != "burst"){
 				buttonAnim.endAction();
 			}else if(pressedTag == "burst"){
 				if(burstButtonAnim.GetCurrentAnimatorStateInfo(0).IsName("more_on")){

@@ -207,7 +207,9 @@ public class toBossBattle : MonoBehaviour {
 						}
 					}else if( Input.GetMouseButtonUp (0) ){
 
-						buttonAnim.endAction();
+						if( buttonAnim!=null ){
+							buttonAnim.endAction();
+						}
 
 						// The step reached is stored before leaving, and the target scene and
 						// stage 17 are passed through PlayerPrefs to the loading scene.

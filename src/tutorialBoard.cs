@@ -258,7 +258,7 @@ public class tutorialBoard : MonoBehaviour {
 							gameData.setBurstMode(price); //経験値10 時間
 							burst.SetActive(false);
 						}
-					}else if (wkObj.tag == "skip") {
+					}else if (wkObj.tag == "skip" && buttonAnim != null) {
 						buttonAnim.endAction ();
 					}
 				}

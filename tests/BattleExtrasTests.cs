@@ -71,6 +71,9 @@ public class BattleExtrasTests
 		Battle("currentStageNumber", 2, "saveDataExist", 1, "saveBustFlag", 1, "saveBurstCount", 1, "gem", 14);
 		Play.Do("tap burst_button", "tap tap35");
 		Assert.True(Active("needMore") && Pref("gem") == 14);
+		// the burst button, pressed after tap35, lets go of its press again
+		Play.Do("tap closeBurst", "tap burst_button");
+		Assert.Equal("more_off", State("burst_button"));
 		Play.Do("tap closeBurst");
 		Clear(null, 1);
 		Assert.True(!G.burstFlag && !G.fullCharge && State("burst_button") == "button_none" && Active("puzzleBg"));

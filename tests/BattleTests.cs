@@ -154,7 +154,8 @@ public class BattleTests
 		Play.Do("tap takarabako", "frames 60");
 		Assert.False(Active("nextBtn"));
 		Vector3 p = Engine.Objects.First(g => g.tag == "takara02").transform.position;
-		Play.Do(string.Format(CultureInfo.InvariantCulture, "tapat {0} {1}", p.x, p.y), "frames 60", "tap nextBtn", "frames 20");
+		// the owned box tapped again while the other one opens
+		Play.Do(string.Format(CultureInfo.InvariantCulture, "tapat {0} {1}", p.x, p.y), "tap takarabako", "frames 60", "tap nextBtn", "frames 20");
 		Assert.Equal("ending", Application.loadedLevelName);
 	}
 

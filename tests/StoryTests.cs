@@ -127,6 +127,19 @@ public class StoryTests
 		Assert.DoesNotContain("Show", NendAdInterstitial.Calls);
 	}
 
+	// A press that starts off the button and a release over it, as a finger slides onto it.
+	[Theory]
+	[InlineData("toStage2", 1100, "enemyList")]
+	[InlineData("toStage3", 300, "toStage3")]
+	[InlineData("toBossBattle", 700, "loading")]
+	public void NextReleasedAfterAPressOffItStillLeadsOn(string scene, int frames, string level)
+	{
+		Play.Start(scene);
+		Play.Do("frames " + frames, "press Main Camera", "release next", "frames 5");
+		Assert.Empty(Engine.Errors);
+		Assert.Equal(level, Application.loadedLevelName);
+	}
+
 	[Fact]
 	public void BossIntroGoesToLoadingWithStage17()
 	{
