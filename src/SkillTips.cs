@@ -7,6 +7,7 @@ public class SkillTips : MonoBehaviour {
 
 	void Start () {
 		if (PlayerPrefs.GetInt ("currentStageNumber") != 0) {
+			enabled = false;
 			Object.Destroy(gameObject);
 			return;
 		}

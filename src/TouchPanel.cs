@@ -12,8 +12,8 @@ public class TouchPanel : MonoBehaviour {
 			// Casting to Vector2 drops the camera's z depth.
 			Vector2 touchPos = (Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition);
 			
-			// Only the first collider hit is checked, so a non-gem above the tap blocks removal.
-			RaycastHit2D hit = Physics2D.Raycast(touchPos, Vector2.up);
+			// Only the first collider hit is checked, so a non-gem under the tap blocks removal.
+			RaycastHit2D hit = Physics2D.Raycast(touchPos, Vector2.zero);
 			
 			if (hit) {
 				GameObject hitObj = hit.collider.gameObject;

@@ -197,7 +197,7 @@ public class ballObject : MonoBehaviour
     public void setX(float x)
     {
         Vector2 pos = myTransform.position;
-        pos.x = -2.25f;
+        pos.x = x;
         myTransform.position = pos;
     }
 

@@ -12,6 +12,7 @@ public class damageNumBound : MonoBehaviour {
 	private GameObject shadow;
 	
 	private int cnt;
+	private int nameCnt;
 	
 	// Use this for initialization
 	void Start () {
@@ -24,15 +25,14 @@ public class damageNumBound : MonoBehaviour {
 	void OnTriggerEnter2D(Collider2D other) {
 		//当たったオブジェクトのタグが"damageNumGround"であれば実行
 		if(other.CompareTag("damageNumGround")) {
-			// cnt is shared by both tags, so hits on either tag count toward 2.
 			cnt++;
 			if(cnt == 2){
 			Destroy(r);
 			Destroy(b);
 			}
 		}else if(other.CompareTag("itemName")) {
-			cnt++;
-			if(cnt == 2){
+			nameCnt++;
+			if(nameCnt == 2){
 				Destroy(shadow);
 			}
 		}

@@ -1120,8 +1120,7 @@ public class game : MonoBehaviour
             bakuha.play("skillVoice3");
             greenSkillStart = false;
             yuuAtk.SetActive(true);
-            // The skill ends 7 seconds after starting, but only if the boss was tapped at least
-            // once.
+            // The skill ends 7 seconds after starting.
             StartCoroutine("YuuSkillEnd");
         }
     }    
@@ -1717,9 +1716,8 @@ public class game : MonoBehaviour
                                     
                                     int wkDamage = getDamage(touch.color,removeList.Count);
                                     miyaDamage = wkDamage*yellowLv;
-                                    // Removing the whole board, vCnt x hCnt, triples the damage.
-                                    // With 42 gems on the board this count is never reached.
-                                    if(removeList.Count >= vCnt*hCnt)
+                                    // Removing the whole board, maxPanelNum gems, triples the damage.
+                                    if(removeList.Count >= maxPanelNum)
                                     {
                                         miyaDamage = miyaDamage*3;
                                     }
@@ -2267,7 +2265,7 @@ public class game : MonoBehaviour
     {
         yield return new WaitForSeconds(7);
         
-        if(status.skills[3] && greenSkillStart)
+        if(status.skills[3])
         {
             greenSkillStart = false;
             status.anims[3].Play("chara_attack_out");

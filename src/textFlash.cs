@@ -12,7 +12,6 @@ public class textFlash : MonoBehaviour {
 	// Use this for initializationd
 	void Start () {
 
-		GUI.depth = depth;
 	}
 
 	void Update () {
@@ -24,6 +23,7 @@ public class textFlash : MonoBehaviour {
 	/// it is off for 0–1s and on for 1–2s, then restarts.
 	/// </summary>
 	void OnGUI () {
+		GUI.depth = depth;
 		if (time > flashSpd) { 
 			// Sizes are screen percentages. strWidth 5 on a 1080-wide screen gives a font size of
 			// 54.

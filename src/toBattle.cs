@@ -83,6 +83,7 @@ public class toBattle : MonoBehaviour {
                     bgm.setBgm("puzzle");
                 }
                 bgm.setVolume(1);
+                fadeout = false;
                 if(cnt > 200){
                     async.allowSceneActivation = true;
                 }

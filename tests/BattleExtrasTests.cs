@@ -124,6 +124,14 @@ public class BattleExtrasTests
 	}
 
 	[Fact]
+	public void GreenSkillEndsSevenSecondsOnWithoutABossTap()
+	{
+		Battle(FullBars);
+		Play.Do("tap green_idle_01", "frames 425");
+		Assert.True(!Status.skills[3] && !Active("yuuAtk"));
+	}
+
+	[Fact]
 	public void YellowTapBeforeAnyRingIsAMiss()
 	{
 		Battle(FullBars);

@@ -112,6 +112,31 @@ public class LooseTests
 	}
 
 	[Fact]
+	public void AFallingPrizeCountsGroundAndNameHitsApart()
+	{
+		Play.Fresh();
+		GameObject prize = new GameObject("prize"), pile = new GameObject("Pile"), shadow = new GameObject("shadow");
+		prize.AddComponent<BoxCollider2D>();
+		Rigidbody2D body = prize.AddComponent<Rigidbody2D>();
+		body.gravityScale = 0;
+		pile.transform.parent = prize.transform;
+		pile.AddComponent<BoxCollider2D>().isTrigger = true;
+		pile.AddComponent<damageNumBound>().setShadow(shadow);
+		GameObject ground = new GameObject("ground") { tag = "damageNumGround" }, name = new GameObject("itemName") { tag = "itemName" };
+		ground.AddComponent<BoxCollider2D>().isTrigger = true;
+		name.AddComponent<BoxCollider2D>().isTrigger = true;
+		// the pile touches the ground, then the name, then the ground again
+		foreach (float x in new[] { 0f, 3f, 0f })
+		{
+			ground.transform.position = new Vector3(x, 0, 0);
+			name.transform.position = new Vector3(3 - x, 0, 0);
+			Engine.Step();
+		}
+		Assert.True(shadow != null && body == null);
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
 	public void TouchPanelRemovesATappedGemRankingStopsItsMusicAndACutInHidesAfterItsClip()
 	{
 		Play.Fresh();
@@ -131,13 +156,14 @@ public class LooseTests
 		go.SetActive(true);
 		Assert.False(music.isPlaying);
 		Assert.Contains("Lobi Complete!!!", Logged(() => go.SendMessage("Complete")));
-		foreach (Vector3 p in new[] { new Vector3(2, 0, 0), Vector3.zero })
+		foreach (Vector3 p in new[] { new Vector3(0, -2, 0), new Vector3(2, 0, 0), Vector3.zero })
 		{
 			Input.mousePosition = Camera.main.WorldToScreenPoint(p);
 			Input.mouseDown = true;
 			Engine.Step();
 			Input.mouseDown = false;
 			Engine.Step();
+			Assert.Equal(p == Vector3.zero, gem == null);
 		}
 		Assert.True(gem == null);
 		Assert.True(rock != null);

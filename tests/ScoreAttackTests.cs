@@ -14,8 +14,7 @@ public class ScoreAttackTests
 	static game G { get { return Play.Find("GameObject").GetComponent<game>(); } }
 	static string Text(string name) { return Play.Find(name).GetComponent<tk2dTextMesh>().text; }
 	static bool Active(string name) { return Play.Find(name) != null; }
-	// SkillTips (stage tips) throws once at its first Update on any stage but the first, before its Destroy lands.
-	static void NoErrors() { Assert.DoesNotContain(Engine.Errors, e => !e.StackTrace.Contains("SkillTips")); }
+	static void NoErrors() { Assert.Empty(Engine.Errors); }
 	static bool Capturing { get { return LobiRecBridge.Calls.LastOrDefault(c => c.EndsWith("Capturing")) == "StartCapturing"; } }
 
 	// Plays out the last second and a half of the count (the timer runs from 0 to -59, as 60 + floor(timer) shows the

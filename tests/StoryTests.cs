@@ -67,8 +67,9 @@ public class StoryTests
 		Assert.NotEqual("", Play.Find("tips").GetComponent<tk2dTextMesh>().text);
 		Assert.False(Pending().allowSceneActivation);
 		Assert.Equal("puzzle", Bgm.currentBgmName);
+		Assert.Equal(1f, Bgm.getVolume());
 		AsyncOperation load = Pending();
-		Play.Do("frames 150");
+		Play.Do("frames 101");
 		Assert.True(load.allowSceneActivation && load.isDone);
 		Assert.Equal("game", Application.loadedLevelName);
 	}
