@@ -1118,7 +1118,7 @@ public class game : MonoBehaviour
             greenSkillTime = Time.time;
             skillObjects[attacker].SetActive(true);
             bakuha.play("skillVoice3");
-            greenSkillStart = false;
+            greenSkillStart = true;
             yuuAtk.SetActive(true);
             // The skill ends 7 seconds after starting.
             StartCoroutine("YuuSkillEnd");
@@ -2265,7 +2265,7 @@ public class game : MonoBehaviour
     {
         yield return new WaitForSeconds(7);
         
-        if(status.skills[3])
+        if(status.skills[3] && greenSkillStart)
         {
             greenSkillStart = false;
             status.anims[3].Play("chara_attack_out");
